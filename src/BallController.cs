@@ -856,7 +856,7 @@ public class BallController : MonoBehaviour
     public void SetGravity(Game.Gravity gravity)
     {
         float multiplier = 1;
-        if (gravity == Game.Gravity.Low)
+        if (gravity == Game.Gravity.Light)
         {
             multiplier = 0.5f;
         }

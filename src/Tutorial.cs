@@ -214,7 +214,7 @@ public class Tutorial : MonoBehaviour, IGameplay, IHasGoal {
 
     private void Setup() {
         // At most one player is added, since the tutorial is single player.
-        List<int> ids = SharedLogic.GetPlayerIdsToAdd(pressingJoin, ref ignoreNextJoin, players, 1);
+        int[] ids = SharedLogic.GetPlayerIdsToAdd(pressingJoin, ref ignoreNextJoin, players, 1);
 
         foreach (int id in ids) {
             // add player
