@@ -16,7 +16,7 @@ public static class Program
     {
         Engine.Output = Console.WriteLine;
         Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game");
+            ?? System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game");
         Directory.CreateDirectory(Application.persistentDataPath);
         Scenes.Register();
         Engine.Boot("Loader");
