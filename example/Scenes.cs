@@ -15,6 +15,8 @@ public static partial class Scenes
     {
         Engine.RegisterScene("Loader", LoaderScene);
         Engine.RegisterScene("Main Menu", MainMenuScene);
+        Engine.RegisterScene("Standard", StandardScene);
+        Engine.RegisterScene("Tilt", TiltScene);
     }
 
     static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
