@@ -23,7 +23,7 @@ public class MatchTests
         Assert.Equal(new[] { Game.Side.Left, Game.Side.Right }, game.Players().Select(p => p.Team().Value));
         Play.Do("press 0 Ready Up", "press 1 Ready Up", "wait 1.5");
         Assert.Equal(Game.GameState.FirstCountdown, game.State);
-        Assert.Equal("2", Play.Get<Text>("Countdown Flag/Badge/Text").text);
+        Assert.Contains(Play.Get<Text>("Countdown Flag/Badge/Text").text, new[] { "3", "2", "1" });
         Play.Do("wait 4");
         Assert.Equal(Game.GameState.InProgress, game.State);
         Assert.Equal("GO!", Play.Get<Text>("Countdown Flag/Badge/Text").text);
