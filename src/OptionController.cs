@@ -100,6 +100,7 @@ public class OptionController : MonoBehaviour {
 				newList.Add(items[i]);
 			}
 			items = newList;
+			slider.maxValue = items.Count - 1;
 			slider.value += 1;
 		}
 	}
