@@ -932,7 +932,7 @@ public class PlayerController : MonoBehaviour
         }
       }
 
-      audioSourceTether.volume = Mathf.Lerp(audioSourceTether.volume, strength * Persistent<OptionsManager>.instance.sfxVolume, 3f * Time.deltaTime);
+      audioSourceTether.volume = Mathf.Lerp(audioSourceTether.volume, strength * Persistent<OptionsManager>.instance.GetSfxVolume(), 3f * Time.deltaTime);
 
       kickedBall = false;
       superKickedBall = false;
