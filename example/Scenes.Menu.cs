@@ -40,9 +40,9 @@ public static partial class Scenes
         GameObject debug = Obj("Debug Settings");
         GameObject canvas = Ui("Debug Canvas", debug.transform);
         canvas.Add<Canvas>();
-        Button clear = Labelled("Clear Debug Log", canvas.transform, 40f).Add<Button>();
-        Button add = Labelled("Add Player", canvas.transform, 0f).Add<Button>();
-        Toggle demo = Labelled("Joy-Con Demo", canvas.transform, -40f).Add<Toggle>();
+        Button clear = Labelled("Clear Debug Log", canvas.transform, 0f, 40f).Add<Button>();
+        Button add = Labelled("Add Player", canvas.transform, 0f, 0f).Add<Button>();
+        Toggle demo = Labelled("Joy-Con Demo", canvas.transform, 0f, -40f).Add<Toggle>();
         Vertical(new Selectable[] { clear, add, demo });
         canvas.SetActive(false);
         DebugSettings settings = debug.Add<DebugSettings>(d =>
@@ -75,9 +75,9 @@ public static partial class Scenes
     }
 
     /// <summary>A UI object with its caption in a child Text.</summary>
-    static GameObject Labelled(string name, Transform parent, float y, string text = null)
+    static GameObject Labelled(string name, Transform parent, float x, float y, string text = null)
     {
-        GameObject go = Ui(name, parent, 0f, y);
+        GameObject go = Ui(name, parent, x, y);
         Label("Text", go.transform, text ?? name.ToUpper());
         return go;
     }
@@ -220,12 +220,9 @@ public static partial class Scenes
     static Slider Option(string name, Transform parent, string caption, IEnumerable<string> items, float y)
     {
         GameObject row = Ui(name, parent, 0f, y);
-        GameObject label = Labelled("Label", row.transform, 0f, caption);
-        label.transform.localPosition = new Vector3(-300f, 0f);
+        GameObject label = Labelled("Label", row.transform, -300f, 0f, caption);
         TextController value = Layers("Value", row.transform, "", 200f);
-        GameObject left = Labelled("Left Arrow", row.transform, 0f, "<"), right = Labelled("Right Arrow", row.transform, 0f, ">");
-        left.transform.localPosition = new Vector3(50f, 0f);
-        right.transform.localPosition = new Vector3(350f, 0f);
+        GameObject left = Labelled("Left Arrow", row.transform, 50f, 0f, "<"), right = Labelled("Right Arrow", row.transform, 350f, 0f, ">");
         List<string> list = items.ToList();
         Slider slider = row.Add<Slider>(s => { s.wholeNumbers = true; s.maxValue = list.Count - 1; });
         Vertical(new Selectable[] { slider });
@@ -259,7 +256,7 @@ public static partial class Scenes
         GameObject modeAndButtons = Ui("Mode And Buttons", panel.transform, 0f, -400f);
         Image modeBackground = Picture("Mode Background", modeAndButtons.transform);
         GameObject mode = Option("Mode Option", modeAndButtons.transform, "MODE", R.instance.presets.Select(p => p.name + " Mode"), 0f).gameObject;
-        GameObject modePrompt = Labelled("Mode Prompt", modeAndButtons.transform, -80f, "CHANGE MODE");
+        GameObject modePrompt = Labelled("Mode Prompt", modeAndButtons.transform, -300f, -80f, "CHANGE MODE");
         Image icon = Picture("Icon", modePrompt.transform, -150f);
         // The button icon flips between up and down.
         icon.sprite = Art("button up");
@@ -268,9 +265,9 @@ public static partial class Scenes
             f.frames = new List<ImageAnimator.Frame> { new ImageAnimator.Frame { image = icon.sprite }, new ImageAnimator.Frame { image = Art("button down") } };
             f.secondsPerFrame = 0.5f;
         });
-        GameObject customize = Labelled("Customize Prompt", modeAndButtons.transform, -80f, "CUSTOMIZE");
+        GameObject customize = Labelled("Customize Prompt", modeAndButtons.transform, -300f, -80f, "CUSTOMIZE");
         customize.SetActive(false);
-        GameObject play = Labelled("Play Button", modeAndButtons.transform, -140f, "PLAY"), back = Labelled("Back Button", modeAndButtons.transform, -200f, "BACK");
+        GameObject play = Labelled("Play Button", modeAndButtons.transform, 200f, -80f, "PLAY"), back = Labelled("Back Button", modeAndButtons.transform, 400f, -80f, "BACK");
 
         GameObject preview = Ui("Stage Preview", panel.transform, 400f, 100f);
         Ui("Stage Preview Position", preview.transform, 0f, 20f);
