@@ -104,13 +104,22 @@ public static class Program
         Console.WriteLine("scene: " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         GameObject selected = EventSystem.current == null ? null : EventSystem.current.currentSelectedGameObject;
         Console.WriteLine("selected: " + (selected == null ? "none" : Path(selected)));
+        // A TextController's layers all show its one text, so it is printed once.
+        HashSet<Text> layers = new HashSet<Text>(Engine.SceneObjects.SelectMany(g => g.GetComponents<TextController>()).SelectMany(c => c.texts.Skip(1)));
         foreach (GameObject go in Engine.SceneObjects.Where(g => g.activeInHierarchy))
         {
             foreach (Text text in go.GetComponents<Text>())
-                if (text.enabled && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + Path(go) + ": " + text.text.Replace("\n", " / "));
+                if (text.enabled && !layers.Contains(text) && OnScreen(go) && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + Path(go) + ": " + text.text.Replace("\n", " / "));
             foreach (AudioSource audio in go.GetComponents<AudioSource>())
                 if (audio.isPlaying && audio.clip != null) Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  playing {0} at {1:0.##} ({2})", audio.clip.name, audio.volume, Path(go)));
         }
+    }
+
+    /// <summary>Menus are hidden by moving them off the 1920x1080 screen; world objects are always shown.</summary>
+    static bool OnScreen(GameObject go)
+    {
+        Vector3 p = go.transform.position;
+        return !(go.transform is RectTransform) || Math.Abs(p.x) < 1000f && Math.Abs(p.y) < 600f;
     }
 
     static void Show(GameObject go)

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -122,6 +123,16 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> Live() { return live.ToArray(); }
         public static IEnumerable<GameObject> SceneObjects { get { return Live(); } }
 
+        static readonly Dictionary<Type, int> orders = new Dictionary<Type, int>();
+        static int Order(MonoBehaviour mb)
+        {
+            Type t = mb.GetType();
+            if (!orders.TryGetValue(t, out int order))
+                orders[t] = order = t.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0;
+            return order;
+        }
+
+        /// <summary>The active, enabled scripts in execution order, then in creation order.</summary>
         static List<MonoBehaviour> Running(bool startedOnly)
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();
@@ -131,7 +142,7 @@ namespace UnityEngine
                 foreach (Component c in go.components)
                     if (c is MonoBehaviour mb && mb.enabled && mb.awoken && !mb.destroyed && (!startedOnly || mb.started)) list.Add(mb);
             }
-            return list;
+            return list.Select((mb, i) => (mb, i)).OrderBy(p => Order(p.mb)).ThenBy(p => p.i).Select(p => p.mb).ToList();
         }
 
         static void RunInvokes()

@@ -36,6 +36,9 @@ namespace UnityEngine.EventSystems
         public abstract void Process();
     }
 
+    // Runs before the game's scripts: the menus rely on the UI taking a press before a script moves the
+    // selection in the same frame.
+    [DefaultExecutionOrder(-1000)]
     public class EventSystem : UIBehaviour
     {
         static readonly List<EventSystem> systems = new List<EventSystem>();
