@@ -194,16 +194,10 @@ public static partial class Scenes
         return world;
     }
 
-    /// <summary>A menu row: child 0 the selection bar, child 1 the label. Submitting it runs Menu.DoAction(action),
-    /// or goes to the scene of that name when isScene.</summary>
-    static Selectable Row(string name, Transform parent, string label, string action, float y, bool isScene = false)
+    /// <summary>A menu row (Row), as the Selectable that Vertical chains.</summary>
+    static Selectable PauseRow(string name, Transform parent, string label, float y, string action, bool isScene = false)
     {
-        GameObject go = Ui(name, parent, 0f, y);
-        Image bar = Picture("Bar", go.transform);
-        Text text = Label("Text", go.transform, label);
-        go.Add<MenuSelector>(m => { m.selectorBar = bar; m.selectedSizeIncrease = 0.1f; m.barSelectionColor = Color.white; m.textSelectionColor = Color.black; });
-        go.Add<ButtonController>(b => { b.nextAction = action; b.isScene = isScene; b.targetGraphic = text; b.confirmSound = Clip("Confirm"); });
-        return go.Add<Button>();
+        return Row(name, parent, label, y, action, isScene).GetComponent<Button>();
     }
 
     /// <summary>"Pause Canvas": the pause menu (RESUME over the setup or in-progress options), the controls screen,
@@ -224,17 +218,17 @@ public static partial class Scenes
 
         pause.menuOptions = Ui("Menu Options", t, -300f, 0f);
         Transform menu = pause.menuOptions.transform;
-        Selectable resume = Row("Resume Option", menu, "RESUME", "RESUME", 100f);
+        Selectable resume = PauseRow("Resume Option", menu, "RESUME", 100f, "RESUME");
         pause.resumeOption = resume.gameObject;
         pause.setupOptions = Ui("Setup Options", menu);
         pause.inProgressOptions = Ui("In Progress Options", menu);
         Transform setup = pause.setupOptions.transform, play = pause.inProgressOptions.transform;
         // One chain: moving past the hidden set skips to the shown one.
         Vertical(new[] { resume,
-            Row("Controls Option", setup, "CONTROLS", "CONTROLS", 50f), Row("Drop Players Option", setup, "DROP PLAYERS", "DROP PLAYERS", 0f),
-            Row("Stage Select Option", setup, "STAGE SELECT", "Main Menu", -50f, true),
-            Row("Restart Option", play, "RESTART", "RESTART", 50f), Row("Controls Option", play, "CONTROLS", "CONTROLS", 0f),
-            Row("Stage Select Option", play, "STAGE SELECT", "Main Menu", -50f, true) });
+            PauseRow("Controls Option", setup, "CONTROLS", 50f, "CONTROLS"), PauseRow("Drop Players Option", setup, "DROP PLAYERS", 0f, "DROP PLAYERS"),
+            PauseRow("Stage Select Option", setup, "STAGE SELECT", -50f, "Main Menu", true),
+            PauseRow("Restart Option", play, "RESTART", 50f, "RESTART"), PauseRow("Controls Option", play, "CONTROLS", 0f, "CONTROLS"),
+            PauseRow("Stage Select Option", play, "STAGE SELECT", -50f, "Main Menu", true) });
 
         pause.controlsOptions = Ui("Controls Options", t);
         Transform controls = pause.controlsOptions.transform;
@@ -244,8 +238,8 @@ public static partial class Scenes
         pause.tetherImage = Picture("Tether", controls, -200f, 100f); pause.superTetherImage = Picture("Super Tether", controls, -300f, 100f);
         pause.chargeImage = Picture("Charge", controls, 0f, 100f);
         pause.leftArrowImage = Picture("Left Arrow", controls, -250f, 100f); pause.rightArrowImage = Picture("Right Arrow", controls, 250f, 100f);
-        Selectable controlsResume = Row("Controls Resume Option", controls, "RESUME", "RESUME", -150f);
-        Selectable controlsBack = Row("Controls Back Option", controls, "BACK", "BACK", -200f);
+        Selectable controlsResume = PauseRow("Controls Resume Option", controls, "RESUME", -150f, "RESUME");
+        Selectable controlsBack = PauseRow("Controls Back Option", controls, "BACK", -200f, "BACK");
         Vertical(new[] { controlsResume, controlsBack });
         pause.controlsResumeOption = controlsResume.gameObject;
         pause.controlsBackOption = controlsBack.gameObject;
@@ -272,9 +266,9 @@ public static partial class Scenes
         GameObject win = Ui("Win Options", parent);
         Transform w = win.transform;
         GameObject complete = completeOptions = Ui("Complete Options", w, 0f, -400f);
-        Vertical(new[] { Row("Rematch Option", complete.transform, "REMATCH", "REMATCH", 0f),
-            Row("Restart Option", complete.transform, "RESTART", "RESTART", -50f),
-            Row("Stage Select Option", complete.transform, "STAGE SELECT", "Main Menu", -100f, true) });
+        Vertical(new[] { PauseRow("Rematch Option", complete.transform, "REMATCH", 0f, "REMATCH"),
+            PauseRow("Restart Option", complete.transform, "RESTART", -50f, "RESTART"),
+            PauseRow("Stage Select Option", complete.transform, "STAGE SELECT", -100f, "Main Menu", true) });
         GameObject Flag(string name, float x, out Text teamName, out Text score, out Image crown)
         {
             GameObject flag = Ui(name, w, x, 0f);
