@@ -115,11 +115,19 @@ public static class Program
         }
     }
 
-    /// <summary>Menus are hidden by moving them off the 1920x1080 screen; world objects are always shown.</summary>
+    /// <summary>Whether a text can be seen: screen UI within the 1920x1080 screen (menus are hidden by moving
+    /// them off it), world objects within the camera's view, and not scaled to nothing.</summary>
     static bool OnScreen(GameObject go)
     {
-        Vector3 p = go.transform.position;
-        return !(go.transform is RectTransform) || Math.Abs(p.x) < 1000f && Math.Abs(p.y) < 600f;
+        Vector3 p = go.transform.position, scale = go.transform.lossyScale;
+        if (scale.x == 0f || scale.y == 0f) return false;
+        Canvas canvas = go.GetComponentInParent<Canvas>();
+        if (canvas != null && canvas.renderMode != RenderMode.WorldSpace) return Math.Abs(p.x) < 1000f && Math.Abs(p.y) < 600f;
+        Camera camera = Engine.SceneObjects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+        if (camera == null) return true;
+        Vector3 c = camera.transform.position;
+        float h = camera.orthographicSize * 1.2f;
+        return Math.Abs(p.x - c.x) < h * 16f / 9f && Math.Abs(p.y - c.y) < h;
     }
 
     static void Show(GameObject go)

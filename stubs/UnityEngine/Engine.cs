@@ -86,7 +86,7 @@ namespace UnityEngine
             Time.Advance();
             FrameStarting?.Invoke();
             foreach (MonoBehaviour mb in Running(false))
-                if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+                if (!mb.started && mb.isActiveAndEnabled && !mb.destroyed) { mb.started = true; Call(mb, "Start"); }
 
             if (Time.timeScale > 0f && Time.fixedDeltaTime > 0f)
             {
