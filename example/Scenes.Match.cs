@@ -160,7 +160,10 @@ public static partial class Scenes
         Transform c = canvas.transform;
         Layers("Countdown", c, "", 0f, 10f);
         Text join = Label("Join Leave", c, "JOIN TO PLAY - EXIT TO LEAVE", 0f, 28f);
-        Label("Instructions", join.transform, "READY UP TO START", 0f, -5f);
+        // RotateBy swings one way from the start, so a prompt tilted by half the swing rocks evenly about level.
+        Text instructions = Label("Instructions", join.transform, "READY UP TO START", 0f, -5f);
+        instructions.transform.localRotation = Quaternion.Euler(0f, 0f, -3.6f);
+        instructions.gameObject.Add<RotateBackAndForth>(r => r.rotateDelta = 0.02f);
         // Game.Restart tweens it back to x -5; MoveLeftRight then rocks it between -5 and 5.
         Label("Choose Side", c, "< CHOOSE A SIDE >", -5f, -15f).gameObject.Add<MoveLeftRight>(m => m.moveDistance = 10f);
         GameObject timer = Ui("Game Timer", c, 0f, 42f);

@@ -257,6 +257,7 @@ public static partial class Scenes
         Image modeBackground = Picture("Mode Background", modeAndButtons.transform);
         GameObject mode = Option("Mode Option", modeAndButtons.transform, "MODE", R.instance.presets.Select(p => p.name + " Mode"), 0f).gameObject;
         GameObject modePrompt = Labelled("Mode Prompt", modeAndButtons.transform, -300f, -80f, "CHANGE MODE");
+        modePrompt.Add<MoveUpAndDown>();
         Image icon = Picture("Icon", modePrompt.transform, -150f);
         // The button icon flips between up and down.
         icon.sprite = Art("button up");
