@@ -40,7 +40,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void ModeChangerStepsThePresetsAndCancelPutsItBack()
+    public void ModeChangerCancelPutsTheModeBackAndAcceptOpensTheStageInThatMode()
     {
         Play.Start();
         ToStageSelect();
@@ -55,6 +55,14 @@ public class MenuTests
         Assert.Equal("Standard", RulesManager.instance.CurrentRules.presetName);
         Assert.Equal("PLAY", Play.Get<Text>("Play Button/Text").text);
         Assert.Equal("Standard", Selected());
+        Play.Do("press 0 UIMode", "wait 0.3", "press 0 UIHorizontal", "wait 0.3", "press 0 UIHorizontal", "wait 0.3", "press 0 UISubmit", "wait 0.5");
+        Assert.Equal("Chaos", RulesManager.instance.CurrentRules.presetName);
+        Assert.Equal("PLAY", Play.Get<Text>("Play Button/Text").text);
+        Assert.Equal(SceneTransition.SceneTransitionState.Idle, SceneTransition.State);
+        Play.Do("press 0 UISubmit", "wait 2", "press 0 Join", "wait 0.5", "press 0 Start", "wait 0.5");
+        Assert.Equal("Standard", SceneManager.GetActiveScene().name);
+        Assert.Equal("Chaos", RulesManager.instance.CurrentRules.presetName);
+        Assert.Equal("Standard STAGE - Chaos MODE", Shown("Stage And Mode"));
         Play.NoErrors();
     }
 
