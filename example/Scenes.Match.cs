@@ -75,8 +75,9 @@ public static partial class Scenes
         return go.Add<BoxCollider2D>(c => c.size = new Vector2(width, height));
     }
 
-    /// <summary>"Stage" with the floor (top at y -34), ceiling, walls (inner faces at x ±80) and "Center Wall".</summary>
-    static Arena ArenaObjects()
+    /// <summary>"Stage" with the floor (top at y -34), ceiling, walls (inner faces at x ±80) and "Center Wall" (CenterWall
+    /// reads the match's Game, so the tutorial has none).</summary>
+    static Arena ArenaObjects(bool centerWall = true)
     {
         Transform stage = Obj("Stage").transform;
         Arena a = new Arena { stage = stage };
@@ -87,6 +88,7 @@ public static partial class Scenes
         a.suddenDeathWalls = new List<SpriteRenderer>();
         foreach (Transform wall in new[] { a.wallLeft, a.wallRight })
             a.suddenDeathWalls.Add(Obj("Sudden Death", wall).Add<SpriteRenderer>(s => s.color = Color.clear));
+        if (!centerWall) return a;
         GameObject center = Obj("Center Wall", stage);
         GameObject normal = Obj("Normal", center.transform);
         normal.Add<SpriteRenderer>(s => s.sprite = Art("Center Line"));
@@ -201,9 +203,11 @@ public static partial class Scenes
     }
 
     /// <summary>"Pause Canvas": the pause menu (RESUME over the setup or in-progress options), the controls screen,
-    /// the win screen and the scene's "Transition Fade" on top. The tutorial sets tutorialHeader itself.</summary>
-    static PauseMenu PauseCanvas()
+    /// the win screen and the scene's "Transition Fade" on top. The tutorial's leaves for the main menu, and its win
+    /// options are the tutorial-complete menu (PauseMenu.OpenTutorialCompleted) with its tutorialHeader.</summary>
+    static PauseMenu PauseCanvas(bool tutorial = false)
     {
+        string leave = tutorial ? "MAIN MENU" : "STAGE SELECT";
         GameObject go = Ui("Pause Canvas");
         go.Add<Canvas>(c => c.sortingOrder = 10);
         PauseMenu pause = go.Add<PauseMenu>();
@@ -226,9 +230,9 @@ public static partial class Scenes
         // One chain: moving past the hidden set skips to the shown one.
         Vertical(new[] { resume,
             PauseRow("Controls Option", setup, "CONTROLS", 50f, "CONTROLS"), PauseRow("Drop Players Option", setup, "DROP PLAYERS", 0f, "DROP PLAYERS"),
-            PauseRow("Stage Select Option", setup, "STAGE SELECT", -50f, "Main Menu", true),
+            PauseRow("Stage Select Option", setup, leave, -50f, "Main Menu", true),
             PauseRow("Restart Option", play, "RESTART", 50f, "RESTART"), PauseRow("Controls Option", play, "CONTROLS", 0f, "CONTROLS"),
-            PauseRow("Stage Select Option", play, "STAGE SELECT", -50f, "Main Menu", true) });
+            PauseRow("Stage Select Option", play, leave, -50f, "Main Menu", true) });
 
         pause.controlsOptions = Ui("Controls Options", t);
         Transform controls = pause.controlsOptions.transform;
@@ -244,7 +248,7 @@ public static partial class Scenes
         pause.controlsResumeOption = controlsResume.gameObject;
         pause.controlsBackOption = controlsBack.gameObject;
 
-        pause.winOptions = WinOptions(t, pause, out pause.completeOptions);
+        pause.winOptions = tutorial ? TutorialComplete(t, out pause.completeOptions, out pause.tutorialHeader) : WinOptions(t, pause, out pause.completeOptions);
         pause.transitionFadeImage = TransitionFade(t);
         pause.pauseSound = Clip("Pause");
         pause.fanfare = Clip("Fanfare");
@@ -257,6 +261,17 @@ public static partial class Scenes
         });
         go.Add<AudioSource>();
         return pause;
+    }
+
+    /// <summary>The tutorial-complete menu: its header and RESTART over the way back to the main menu (REMATCH needs a Game).</summary>
+    static GameObject TutorialComplete(Transform parent, out GameObject completeOptions, out GameObject header)
+    {
+        GameObject win = Ui("Win Options", parent);
+        header = Label("Tutorial Header", win.transform, "TUTORIAL COMPLETE!", 0f, 300f).gameObject;
+        completeOptions = Ui("Complete Options", win.transform, 0f, -100f);
+        Vertical(new[] { PauseRow("Restart Option", completeOptions.transform, "RESTART", 0f, "RESTART"),
+            PauseRow("Main Menu Option", completeOptions.transform, "MAIN MENU", -50f, "Main Menu", true) });
+        return win;
     }
 
     /// <summary>The win screen (WinScreen): the two flags with name, score and crown, the time, each side's stats
