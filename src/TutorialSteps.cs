@@ -175,6 +175,7 @@ public class TutorialSteps : MonoBehaviour
 
 	private void NextStep()
 	{
+		if(ignoreNextStep) return;
 		transitioning = false;
 		// With no players present the step is neither advanced nor ended, but progress is still
 		// cleared.
@@ -480,7 +481,7 @@ public class TutorialSteps : MonoBehaviour
 		Instruction startingStep = tutorialInstructions[currentStep];
 		startingStep.gameObject.SetActive(true);
 		ClearConditionProgress();
-		// The effect of this flag is limited to the assignments shown in this file.
+		// A NextStep still pending from the step met before the restart is dropped.
 		ignoreNextStep = true;
 	}
 
