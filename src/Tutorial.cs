@@ -241,14 +241,14 @@ public class Tutorial : MonoBehaviour, IGameplay, IHasGoal {
                 if (playerController.transform.position.x < 0) {
                     if (!playerController.LerpToColor.Equals(leftTeamColor)) {
                         playerController.SetColor(leftTeamColor);
-                        playerController.startPosition = spawn.position;
                     }
+                    playerController.startPosition = spawn.position;
                 } else {
                     if (!playerController.LerpToColor.Equals(rightTeamColor)) {
                         playerController.SetColor(rightTeamColor);
-                        // The right side spawns at the mirror of the spawn point across x = 0.
-                        playerController.startPosition = new Vector2(-spawn.position.x, spawn.position.y);
                     }
+                    // The right side spawns at the mirror of the spawn point across x = 0.
+                    playerController.startPosition = new Vector2(-spawn.position.x, spawn.position.y);
                 }
             } else {
                 // has readied up
