@@ -1576,7 +1576,7 @@ public class PlayerController : MonoBehaviour
 
           if (superKicked)
           {
-            timeScaleManager.SlowDown(timeScaleDuration, timeScaleAmount);
+            timeScaleManager.SlowDown(timeScaleAmount, timeScaleDuration);
           }
 
           if (superKicked)
