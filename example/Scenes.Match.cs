@@ -388,7 +388,8 @@ public static partial class Scenes
             GameObject go = Obj("Ball");
             go.tag = "Game Ball";
             go.layer = BallLayer;
-            Rigidbody2D body = go.Add<Rigidbody2D>();
+            // A super tether's pull (3700/4 or 3700/3.5 impulse) must stay under the ball's 300 speed cap to differ.
+            Rigidbody2D body = go.Add<Rigidbody2D>(b => b.mass = 10f);
             go.Add<CircleCollider2D>(c => c.radius = 2.5f);
             go.Add<TrailRenderer>(r => { r.time = 0.3f; r.startWidth = 2f; r.endWidth = 0f; });
             go.Add<AudioSource>();
@@ -418,7 +419,8 @@ public static partial class Scenes
             GameObject go = Obj("Player");
             go.tag = "Player";
             go.layer = PlayerLayer;
-            go.Add<Rigidbody2D>();
+            // At mass 1 the ground run impulse (130 a step) would pass the 115 speed cap and be undone every step.
+            go.Add<Rigidbody2D>(b => b.mass = 10f);
             go.Add<CircleCollider2D>(c => c.radius = 2.5f);
             go.Add<AudioSource>();
             Transform t = go.transform;
