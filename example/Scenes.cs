@@ -17,6 +17,7 @@ public static partial class Scenes
         Engine.RegisterScene("Main Menu", MainMenuScene);
         Engine.RegisterScene("Standard", StandardScene);
         Engine.RegisterScene("Tilt", TiltScene);
+        Engine.RegisterScene("Challenge 1", ChallengeScene);
     }
 
     static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
