@@ -119,7 +119,7 @@ public class MusicPlayer : Persistent<MusicPlayer> {
                 //waiting for music to start
                 case (MusicPlayerState.Stopped):
 
-                    if (currentSceneName != "Main Menu" && currentSceneName != "Tutorial" && !AreTracksPlaying()) {
+                    if (game != null && currentSceneName != "Main Menu" && currentSceneName != "Tutorial" && !AreTracksPlaying()) {
 
                         // An in-game track starts only from Stopped with nothing playing. The set
                         // index then advances, so the next match uses the other pair.
@@ -161,7 +161,7 @@ public class MusicPlayer : Persistent<MusicPlayer> {
                         audioSources[ii].volume = Mathf.Lerp(audioSources[ii].volume, desiredVolumes[ii], volumeLerp * Time.unscaledDeltaTime);
                     }
 
-                    if (currentSceneName != "Main Menu" && currentSceneName != "Tutorial") {
+                    if (game != null && currentSceneName != "Main Menu" && currentSceneName != "Tutorial") {
 
                         //countdown
                         if (game.State == Game.GameState.FirstCountdown) {
@@ -268,8 +268,8 @@ public class MusicPlayer : Persistent<MusicPlayer> {
             }
 
             else if (scene.name != "Main Menu" && scene.name != "Tutorial") {
-                // Every scene other than the loader, menu and tutorial must contain a "Game
-                // Manager" object with a Game component.
+                // Every scene other than the loader, menu and tutorial has a "Game Manager"; only a
+                // match's carries a Game, and without one the setup bed just keeps playing.
                 if (game == null) {
                     game = GameObject.Find("Game Manager").GetComponent<Game>();
                 }
