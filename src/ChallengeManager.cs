@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 /// Drives one challenge level through Setup, Countdown, InProgress and Complete, with Paused
 /// remembering the state to return to in unpauseState.
 /// </summary>
-public class ChallengeManager : MonoBehaviour, IGameplay {
+public class ChallengeManager : MonoBehaviour, IGameplay, IHasGoal {
     public enum GameState {
         InProgress,
         Paused,
@@ -129,7 +129,7 @@ public class ChallengeManager : MonoBehaviour, IGameplay {
     }
 
     public List<BallController> Balls() {
-        return null;
+        return new List<BallController> { GameObject.Find("Ball").GetComponent<BallController>() };
     }
 
     public bool GoToSceneFromPause() {
@@ -577,6 +577,10 @@ public class ChallengeManager : MonoBehaviour, IGameplay {
     public bool GoalOn() {
         return false;
     }
+
+    public bool GoalActive() { return GoalOn(); }
+    public void BreakShield(GameObject ball, Game.Side side) { BreakShield(); }
+    public void ShieldRegenerate() { }
 
     public bool StateIsComplete() {
         return gameState == GameState.Complete;
