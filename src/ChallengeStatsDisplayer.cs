@@ -24,9 +24,9 @@ public class ChallengeStatsDisplayer : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        // Only runs on the Challenges menu with something selected; the selected object's name is
-        // the scene key.
-        if (menuManager.State == Menu.MenuState.Challenges && EventSystem.current.currentSelectedGameObject) {
+        // Only runs on the main menu, which holds the challenge options, with something selected;
+        // the selected object's name is the scene key.
+        if (menuManager.State == Menu.MenuState.MainMenu && EventSystem.current.currentSelectedGameObject) {
             string sceneKey = string.Empty;
             sceneKey = EventSystem.current.currentSelectedGameObject.name;
 

@@ -155,7 +155,10 @@ public class Menu : Persistent<Menu> {
           // Animating until SetMenuState runs 0.25s later, which blocks input during the slide-in.
           EventSystem.current.SetSelectedGameObject(null);
           switch (state) {
+            case MenuState.Challenges:
             case MenuState.MainMenu:
+              // Back from a challenge, its option (the one chosen before) is selected again.
+              optionToSelect = state == MenuState.Challenges ? GameObject.Find(previousOption) : mainMenu.PlayAMatchOption();
               state = MenuState.Animating;
               nextState = MenuState.MainMenu;
               DisplayMenu(mainMenu.gameObject);
@@ -163,7 +166,6 @@ public class Menu : Persistent<Menu> {
               HideMenu(rules.gameObject);
               HideMenu(options.gameObject);
               mainMenu.SetupMainMenu();
-              optionToSelect = mainMenu.PlayAMatchOption();
               mainMenu.AnimateLeftAndRightIn();
               Invoke("SetMenuState", 0.25f);
               Invoke("SelectOption", 0.25f);
