@@ -18,6 +18,7 @@ public static partial class Scenes
         Engine.RegisterScene("Standard", StandardScene);
         Engine.RegisterScene("Tilt", TiltScene);
         Engine.RegisterScene("Challenge 1", ChallengeScene);
+        Engine.RegisterScene("Party", PartyScene);
     }
 
     static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
