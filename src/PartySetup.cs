@@ -163,8 +163,8 @@ public class PartySetup : MonoBehaviour, IGameplay
     //function from IGameplay
     public void Resume()
     {
-        SharedLogic.ResumeGame(pauseMenu);
-        gameState = unpauseState;
+        if (SharedLogic.ResumeGame(pauseMenu))
+            gameState = unpauseState;
     }
 
     //function from IGameplay
