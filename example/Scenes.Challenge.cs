@@ -10,7 +10,7 @@ public static partial class Scenes
         Transform spawn = Obj("Spawn", null, 0f, -31.25f).transform;
         GameObject ball = Object.Instantiate(BallPrefab(BallController.BallType.Normal));
         ball.name = "Ball";
-        // Each target moves between two points of its own path, kept outside "Targets", whose children must all be targets.
+        // Each target moves along a two-point path; the points lie outside "Targets", where every child counts as a target.
         Transform targets = Obj("Targets").transform, paths = Obj("Target Paths").transform;
         float[,] ends = { { -60f, 20f, -20f, 20f }, { 20f, 30f, 60f, 30f }, { -40f, -10f, 40f, -10f } };
         for (int i = 0; i < 3; i++)
@@ -49,9 +49,7 @@ public static partial class Scenes
             c.spawn = spawn;
             c.startingColor = PlayerColor.Yellow[0];
             c.playerPrefab = PlayerPrefab();
-            c.goal = Clip("Goal"); c.ballExplosion = Clip("Ball Explosion"); c.countdown321 = Clip("Countdown 321");
-            c.countdown0 = Clip("Countdown 0"); c.countdownGo = Clip("Countdown Go"); c.fanfare = Clip("Fanfare");
-            c.enterTeam = Clip("Enter Team"); c.leaveTeam = Clip("Leave Team"); c.join = Clip("Join");
+            c.countdown321 = Clip("Countdown 321"); c.countdown0 = Clip("Countdown 0"); c.join = Clip("Join");
         });
     }
 }
