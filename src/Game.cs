@@ -706,6 +706,10 @@ public class Game : MonoBehaviour, IGameplay, IHasGoal {
 	}
 
 	void VibrateControllersOfWinners(List<GameObject> players) {
+		// Called every frame until the win screen opens, so the rumble lasts as long as the banner.
+		foreach (GameObject player in players) {
+			player.GetComponent<PlayerController>().VibrateController(1f, 1f, 0.25f, 0.25f);
+		}
 	}
 	
 	/// <summary>
