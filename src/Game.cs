@@ -335,8 +335,8 @@ public class Game : MonoBehaviour, IGameplay, IHasGoal {
 	}
 
 	public void AddDummyPlayer() {
-		// A Rewired player with no controller, so every controller can still join. Its input is set,
-		// and stays empty, because the jersey number and vibration look the Rewired player up.
+		// A Rewired player with no controller, so every controller can still join. Its input is set
+		// (and stays empty): the jersey numbers are keyed by Rewired player, and a null key throws.
 		foreach (Rewired.Player player in Rewired.ReInput.players.Players) {
 			if (player.controllers.joystickCount == 0 && players.Find(p => p.PlayerId() == player.id) == null) {
 				AddPlayer(player.id, true);
