@@ -335,6 +335,14 @@ public class Game : MonoBehaviour, IGameplay, IHasGoal {
 	}
 
 	public void AddDummyPlayer() {
+		// A Rewired player with no controller, so every controller can still join. Its input is set
+		// (and stays empty): the jersey numbers are keyed by Rewired player, and a null key throws.
+		foreach (Rewired.Player player in Rewired.ReInput.players.Players) {
+			if (player.controllers.joystickCount == 0 && players.Find(p => p.PlayerId() == player.id) == null) {
+				AddPlayer(player.id, true);
+				return;
+			}
+		}
 	}
 
 	private void AddPlayer(int playerId, bool setInput) {
@@ -698,6 +706,10 @@ public class Game : MonoBehaviour, IGameplay, IHasGoal {
 	}
 
 	void VibrateControllersOfWinners(List<GameObject> players) {
+		// Called every frame until the win screen opens, so the rumble lasts as long as the banner.
+		foreach (GameObject player in players) {
+			player.GetComponent<PlayerController>().VibrateController(1f, 1f, 0.25f, 0.25f);
+		}
 	}
 	
 	/// <summary>
