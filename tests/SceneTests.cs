@@ -14,6 +14,7 @@ public class SceneTests
         ["Main Menu"] = new[] { "Mode Prompt", "Mode Prompt/Icon" },
         ["Standard"] = new[] { "Choose Side", "Instructions", "Posters/Change Color" },
         ["Tilt"] = new[] { "Stage", "World Canvas", "Goal Left", "Goal Right" },
+        ["Challenge 1"] = new[] { "Join Leave" },
     };
 
     static string Pose(string path)
