@@ -771,6 +771,7 @@ public class Game : MonoBehaviour, IGameplay, IHasGoal {
 		flag.Clear();
 		
 		overtime = false;
+		lastChanceScore = -1;
 		lastChance = false;
 		isResetting = false;
 		firstTimeForLastChance = true;
