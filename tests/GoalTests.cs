@@ -7,8 +7,8 @@ using Xunit;
 
 public class GoalTests
 {
-    static readonly string[] Down = { "axis 0 -1 UIVertical", "wait 0.05", "axis 0 0 UIVertical", "wait 0.2" };
-    static readonly string[] Left = { "axis 0 -1 UIHorizontal", "wait 0.05", "axis 0 0 UIHorizontal", "wait 0.2" };
+    internal static readonly string[] Down = { "axis 0 -1 UIVertical", "wait 0.05", "axis 0 0 UIVertical", "wait 0.2" };
+    internal static readonly string[] Left = { "axis 0 -1 UIHorizontal", "wait 0.05", "axis 0 0 UIHorizontal", "wait 0.2" };
 
     /// <summary>From the title to stage select, the menu steps given (mode changer, rules screen), then two players
     /// join "Standard", ready up and play.</summary>
@@ -45,7 +45,7 @@ public class GoalTests
 
     static bool Active(string path) { return Play.Find(path).activeInHierarchy; }
 
-    static string[] Steps(params object[] steps)
+    internal static string[] Steps(params object[] steps)
     {
         return steps.SelectMany(s => s as string[] ?? new[] { (string)s }).ToArray();
     }
