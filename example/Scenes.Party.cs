@@ -1,4 +1,5 @@
 // The party lobby, "Party" (named by its main-menu option): controllers join freely and play.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
@@ -14,5 +15,10 @@ public static partial class Scenes
         manager.Add<TimeScale>();
         manager.Add<AudioSource>();
         manager.Add<PartySetup>(p => { p.playerPrefab = PlayerPrefab(); p.join = Clip("Join"); });
+        // One paddle lights up for each connected controller.
+        GameObject select = Ui("Player Select");
+        List<GameObject> paddles = new List<GameObject>();
+        for (int i = 0; i < 4; i++) paddles.Add(Picture("Paddle " + (i + 1), select.transform, -45f + 30f * i, 40f).gameObject);
+        select.Add<PlayerSelect>(s => s.PlayerPaddles = paddles);
     }
 }

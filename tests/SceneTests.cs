@@ -41,6 +41,9 @@ public class SceneTests
             Play.Do("wait 4.7");
             for (int i = 0; i < parts.Length; i++) Assert.True(before[i] != Pose(parts[i]), scene + ": " + parts[i] + " did not move");
         }
+        // The party lobby's paddles show one per connected controller.
+        Play.Do("scene Party", "wait 0.2", "unplug 3", "wait 0.1");
+        Assert.Equal(3, Play.Find("Player Select").GetComponentsInChildren<Image>().Count(i => i.enabled));
         Play.NoErrors();
     }
 }
