@@ -4,7 +4,7 @@ using System;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard = 0, Mouse = 1, Joystick = 2, Custom = 20 }
+    public enum ControllerType { Joystick = 2 }
 
     public abstract class Controller
     {
@@ -29,26 +29,20 @@ namespace Rewired
 
         public Guid hardwareTypeGuid { get; }
         public float vibrationLeftMotor { get; private set; }
-        public float vibrationRightMotor { get; private set; }
 
         public void SetVibration(float leftMotorLevel, float rightMotorLevel, float leftMotorDuration, float rightMotorDuration)
         {
             vibrationLeftMotor = leftMotorLevel;
-            vibrationRightMotor = rightMotorLevel;
         }
     }
 
     public sealed class ControllerStatusChangedEventArgs : EventArgs
     {
-        internal ControllerStatusChangedEventArgs(string name, int controllerId, ControllerType controllerType)
+        internal ControllerStatusChangedEventArgs(int controllerId)
         {
-            this.name = name;
             this.controllerId = controllerId;
-            this.controllerType = controllerType;
         }
 
-        public string name { get; }
         public int controllerId { get; }
-        public ControllerType controllerType { get; }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Rewired's Player: button and axis states by action name, advanced once per frame, and the
 // player's controllers.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,15 +11,13 @@ namespace Rewired
         static readonly ActionState idle = new ActionState();
         readonly Dictionary<string, ActionState> actions = new Dictionary<string, ActionState>();
 
-        internal Player(int id, string name)
+        internal Player(int id)
         {
             this.id = id;
-            this.name = name;
             controllers = new ControllerHelper();
         }
 
         public int id { get; }
-        public string name { get; }
         public ControllerHelper controllers { get; }
 
         internal ActionState State(string action)

@@ -47,7 +47,7 @@ namespace Rewired
             IList<Joystick> joysticks = Find(playerId).controllers.Joysticks;
             if (joysticks.Count == 0) return;
             Joystick j = joysticks[0];
-            ControllerStatusChangedEventArgs args = new ControllerStatusChangedEventArgs(j.name, j.id, ControllerType.Joystick);
+            ControllerStatusChangedEventArgs args = new ControllerStatusChangedEventArgs(j.id);
             if (ControllerPreDisconnectEvent != null)
                 foreach (Action<ControllerStatusChangedEventArgs> handler in ControllerPreDisconnectEvent.GetInvocationList())
                 {
@@ -72,13 +72,12 @@ namespace Rewired
 
             internal PlayerHelper()
             {
-                all.Add(SystemPlayer = new Player(9999999, "System"));
-                for (int i = 0; i < 10; i++) players.Add(new Player(i, "Player" + i));
+                all.Add(new Player(9999999));
+                for (int i = 0; i < 10; i++) players.Add(new Player(i));
                 all.AddRange(players);
             }
 
             public int playerCount { get { return players.Count; } }
-            public Player SystemPlayer { get; }
             public IList<Player> Players { get { return players.AsReadOnly(); } }
             public IList<Player> AllPlayers { get { return all.AsReadOnly(); } }
             public IList<Player> GetPlayers(bool includeSystemPlayer) { return includeSystemPlayer ? AllPlayers : Players; }

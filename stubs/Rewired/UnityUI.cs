@@ -10,7 +10,6 @@ namespace Rewired.Integration.UnityUI
     {
         const float Threshold = 0.5f, RepeatDelay = 0.5f, RepeatRate = 0.1f;
         int[] playerIds = { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
-        public bool UseAllRewiredGamePlayers;
         [NonSerialized] double lastMoveTime;
         [NonSerialized] Vector2 lastMove;
         [NonSerialized] int consecutiveMoves;
@@ -60,7 +59,6 @@ namespace Rewired.Integration.UnityUI
             if (!down && now + 1e-4 < lastMoveTime + (similar && consecutiveMoves == 1 ? RepeatDelay : RepeatRate)) return;
             AxisEventData data = new AxisEventData(es)
             {
-                moveVector = move,
                 moveDir = Mathf.Abs(move.x) > Mathf.Abs(move.y) ? (move.x > 0f ? MoveDirection.Right : MoveDirection.Left)
                     : (move.y > 0f ? MoveDirection.Up : MoveDirection.Down)
             };

@@ -18,8 +18,7 @@ namespace UnityEngine
     {
         float sourceVolume = 1f;
         public AudioClip clip;
-        public float pitch = 1f, time;
-        public bool loop, mute, playOnAwake = true, ignoreListenerPause;
+        public bool loop, ignoreListenerPause;
         public float volume { get { return sourceVolume; } set { sourceVolume = Mathf.Clamp01(value); } }
         [field: NonSerialized] public bool isPlaying { get; private set; }
         // What this source last played (Play or PlayOneShot), and every PlayOneShot clip in order; for the host and tests.
@@ -28,12 +27,10 @@ namespace UnityEngine
 
         public void Play()
         {
-            time = 0f;
             isPlaying = clip != null;
             if (clip != null) lastPlayed = clip;
         }
-        public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() { isPlaying = false; }
+        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
@@ -45,8 +42,7 @@ namespace UnityEngine
 
     public static class AudioListener
     {
-        static AudioListener() { Engine.Resetting += () => { pause = false; volume = 1f; }; }
+        static AudioListener() { Engine.Resetting += () => { pause = false; }; }
         public static bool pause;
-        public static float volume = 1f;
     }
 }

@@ -44,8 +44,6 @@ namespace UnityEngine
             builders[name] = build;
         }
         public static IEnumerable<string> SceneNames { get { return sceneOrder; } }
-        internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
-        internal static bool HasScene(string name) { return builders.ContainsKey(name); }
 
         /// <summary>Builds objects as assets (prefabs): they are in no scene, get no messages and outlive scene loads.</summary>
         public static GameObject Prefab(Func<GameObject> build)
@@ -184,7 +182,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = mb, routine = routine };
+            Coroutine co = new Coroutine { owner = mb };
             co.stack.Push(routine);
             mb.coroutines.Add(co);
             Step(co);
@@ -504,21 +502,14 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static double timeD, realtimeD, unscaledD, fixedTimeD;
+        internal static double timeD, realtimeD, unscaledD;
         internal static bool inFixedStep;
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 1f / 3f;
         public static int frameCount { get; private set; }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : Engine.FrameTime * timeScale; } }
         public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
         public static float time { get { return (float)timeD; } }
-        public static float fixedTime { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
-        public static float realtimeSinceStartup { get { return (float)realtimeD; } }
-        public static float timeSinceLevelLoad { get { return (float)(timeD - SceneManager.loadedAt); } }
 
         internal static void Advance()
         {
@@ -537,8 +528,6 @@ namespace UnityEngine
         }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-
     public static class Debug
     {
         public static bool isDebugBuild { get { return true; } }
@@ -550,39 +539,22 @@ namespace UnityEngine
             Engine.Output?.Invoke(line);
         }
         public static void Log(object message) { Write("Log", message); }
-        public static void Log(object message, Object context) { Write("Log", message); }
-        public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
-        public static void LogError(object message, Object context) { Write("Error", message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write("Error", string.Format(format, args)); }
         public static void LogException(Exception exception) { Write("Exception", exception.GetType().Name + ": " + exception.Message + "\n" + exception.StackTrace); }
         public static void Break() { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
-
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Switch }
 
     public static class Application
     {
         /// <summary>The folder for saved files; the host sets it.</summary>
         public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static string version { get; set; } = "1.0";
-        public static int targetFrameRate { get; set; } = -1;
         public static void Quit() { Engine.QuitRequested = true; }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { None, Locked }
 
     public static class Cursor
     {
@@ -593,31 +565,22 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
     {
         static Scene active;
-        internal static double loadedAt;
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCount { get { return 1; } }
-        public static int sceneCountInBuildSettings { get { return new List<string>(Engine.SceneNames).Count; } }
         public static Scene GetActiveScene() { return active; }
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Engine.RequestScene(new List<string>(Engine.SceneNames)[sceneBuildIndex]); }
         internal static void SetActive(string name)
         {
-            active = new Scene { name = name, buildIndex = Engine.SceneIndex(name) };
-            loadedAt = Time.timeD;
+            active = new Scene { name = name };
         }
         internal static void RaiseLoaded()
         {
@@ -638,18 +601,10 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase
-    {
-        public abstract int GetPersistentEventCount();
-    }
-
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public override int GetPersistentEventCount() { return listeners.Count; }
         public void Invoke()
         {
             foreach (UnityAction a in listeners.ToArray())
@@ -659,13 +614,10 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public override int GetPersistentEventCount() { return listeners.Count; }
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> a in listeners.ToArray())

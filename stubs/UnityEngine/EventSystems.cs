@@ -8,7 +8,7 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public enum MoveDirection { Left, Up, Right, Down, None }
+    public enum MoveDirection { Left, Up, Right, Down }
 
     public class BaseEventData
     {
@@ -18,7 +18,6 @@ namespace UnityEngine.EventSystems
     public class AxisEventData : BaseEventData
     {
         public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 moveVector { get; set; }
         public MoveDirection moveDir { get; set; }
     }
 
@@ -50,7 +49,6 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current { get { return systems.Count > 0 ? systems[0] : null; } }
         public GameObject currentSelectedGameObject { get { return selected; } }
-        public bool alreadySelecting { get { return selecting; } }
 
         public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)

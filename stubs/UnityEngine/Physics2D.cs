@@ -6,8 +6,8 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ForceMode2D { Force, Impulse }
-    public enum RigidbodyInterpolation2D { None, Interpolate, Extrapolate }
-    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
+    public enum RigidbodyInterpolation2D { None, Interpolate }
+    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
@@ -130,17 +130,13 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point { get; internal set; }
-        public Vector2 normal { get; internal set; }
     }
 
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
         public Transform transform { get { return gameObject.transform; } }
     }
@@ -151,10 +147,6 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
-        public float fraction { get; internal set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
@@ -182,8 +174,7 @@ namespace UnityEngine
                 if (c.Outline(origin, out _, out _)) { t = 0f; normal = -d; }
                 else if (!c.Cast(origin, d, out t, out normal)) continue;
                 if (t > distance || best.collider != null && t >= best.distance) continue;
-                best = new RaycastHit2D { collider = c, point = origin + d * t, normal = normal, distance = t,
-                    fraction = float.IsInfinity(distance) || distance == 0f ? 0f : t / distance };
+                best = new RaycastHit2D { collider = c, point = origin + d * t, normal = normal, distance = t };
             }
             return best;
         }
@@ -228,11 +219,8 @@ namespace UnityEngine
         // What `self` is told about touching `other`.
         static Collision2D Contact(Collider2D self, Collider2D other)
         {
-            other.Outline(self.centre, out Vector2 point, out Vector2 normal);
-            Rigidbody2D body = other.attachedRigidbody, own = self.attachedRigidbody;
-            Vector2 v = (body != null ? body.velocity : Vector2.zero) - (own != null ? own.velocity : Vector2.zero);
-            return new Collision2D { collider = other, otherCollider = self, rigidbody = body, otherRigidbody = own,
-                contacts = new[] { new ContactPoint2D { point = point, normal = normal } }, relativeVelocity = v };
+            other.Outline(self.centre, out Vector2 point, out _);
+            return new Collision2D { collider = other, rigidbody = other.attachedRigidbody, contacts = new[] { new ContactPoint2D { point = point } } };
         }
 
         // As Unity: to every script (disabled ones too) on the collider's object and on its body's object.

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public string sortingLayerName = "Default";
-        public int sortingOrder;
         public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
@@ -19,7 +18,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class LineRenderer : Renderer
@@ -27,8 +25,6 @@ namespace UnityEngine
         Vector3[] positions = new Vector3[2];
         public Color startColor = Color.white, endColor = Color.white;
         public float startWidth = 1f, endWidth = 1f;
-        public int positionCount { get { return positions.Length; } set { System.Array.Resize(ref positions, value); } }
-        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
         public void SetPositions(Vector3[] points) { System.Array.Copy(points, positions, Mathf.Min(points.Length, positions.Length)); }
     }
 
@@ -41,9 +37,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         Color startColor = Color.white;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
         public MainModule main { get { return new MainModule(this); } }
 
         // As Unity's modules: a handle whose setters write through to its ParticleSystem.
@@ -67,17 +61,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in Engine.SceneObjects)
-                    if (go.activeInHierarchy && go.CompareTag("MainCamera") && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
-                return null;
-            }
-        }
     }
 
     public class Canvas : Behaviour
@@ -90,7 +74,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
     }
 
     // Legacy animation state; the game only declares a field of this type.

@@ -27,7 +27,7 @@ namespace UnityEngine.UI
 
     public struct Navigation
     {
-        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public enum Mode { None = 0, Automatic = 3, Explicit = 4 }
         public Mode mode;
         public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
     }
@@ -64,12 +64,6 @@ namespace UnityEngine.UI
                     EventSystem.current?.SetSelectedGameObject(next.gameObject, eventData);
                     return;
                 }
-        }
-
-        public void Select()
-        {
-            if (EventSystem.current == null || EventSystem.current.alreadySelecting) return;
-            EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnSelect(BaseEventData eventData) { }
