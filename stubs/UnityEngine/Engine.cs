@@ -463,7 +463,7 @@ namespace UnityEngine
                 if (t == typeof(Object) || t == typeof(Component)) continue;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly && !stubLevel) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly && !stubLevel) continue;
                     if (!stubLevel && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     object value = CopyValue(f.GetValue(from), map, stubLevel);
                     if (value != Skip) f.SetValue(to, value);
