@@ -469,11 +469,14 @@ public class RulesManager : Persistent<RulesManager>
             cameraAngleObject = GameObject.Find("Camera Angle Option");
             anonModeObject = GameObject.Find("Anon Mode Option");
 
-            // Re-adds the Custom entry, since a freshly loaded menu only has the built-in presets.
+            // Re-adds the Custom entry, since a freshly loaded menu only has the built-in presets,
+            // and selects the active preset again, which may be Custom.
             if (customPreset != null)
             {
                 presetObject.GetComponent<OptionController>().AddItemToBeginning("Custom");
                 modeObject.GetComponent<OptionController>().AddItemToBeginning("Custom Mode");
+                presetObject.GetComponent<OptionController>().SetItem(CurrentRules.presetName);
+                modeObject.GetComponent<OptionController>().SetItem(CurrentRules.presetName + " MODE");
             }
 
             SetMenuSelections();

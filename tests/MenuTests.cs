@@ -81,6 +81,12 @@ public class MenuTests
         Play.Do("press 0 UICancel", "wait 1");
         Assert.Equal("Standard", Selected());
         Assert.Contains("\"winScore\":\"7\"", File.ReadAllText(Path.Combine(Play.DataFolder, "customPreset.dat")));
+        // Leaving the main menu reloads it; the reloaded preset option shows Custom from its first frame.
+        GameObject option = Play.Find("Preset Option");
+        Play.Do("press 0 UICancel", "wait 1", "press 0 UICancel");
+        while (Play.Find("Preset Option") == option) Engine.Frame();
+        Assert.Equal("Custom", Play.Get<OptionController>("Preset Option").GetItem());
+        Assert.Equal("Custom Mode", Play.Get<OptionController>("Mode Option").GetItem());
         Play.NoErrors();
 
         Play.Start(keepData: true);
