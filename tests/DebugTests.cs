@@ -8,18 +8,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class DebugTests
 {
     static string[] Down(int player)
     {
         return new[] { "axis " + player + " -1 UIVertical", "wait 0.05", "axis " + player + " 0 UIVertical", "wait 0.3" };
-    }
-
-    static string Selected()
-    {
-        GameObject selected = EventSystem.current.currentSelectedGameObject;
-        return selected == null ? null : selected.name;
     }
 
     static bool Open() { return Play.Find("Debug Canvas").activeInHierarchy; }

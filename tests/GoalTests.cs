@@ -4,11 +4,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class GoalTests
 {
-    internal static readonly string[] Down = { "axis 0 -1 UIVertical", "wait 0.05", "axis 0 0 UIVertical", "wait 0.2" };
-    internal static readonly string[] Left = { "axis 0 -1 UIHorizontal", "wait 0.05", "axis 0 0 UIHorizontal", "wait 0.2" };
 
     /// <summary>From the title to stage select, the menu steps given (mode changer, rules screen), then two players
     /// join "Standard", ready up and play.</summary>
@@ -39,7 +38,6 @@ public class GoalTests
         Play.Do(team == Game.Side.Left ? "place Ball 74 0" : "place Ball -74 0", "touch Ball \"" + (team == Game.Side.Left ? "Goal Right" : "Goal Left") + "/Backboard\"");
     }
 
-    static string Shown(string path) { return Play.Get<TextController>(path).String; }
 
     static string Text(string path) { return Play.Get<Text>(path).text; }
 

@@ -6,20 +6,10 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class MenuTests
 {
-    static readonly string[] Down = { "axis 0 -1 UIVertical", "wait 0.05", "axis 0 0 UIVertical", "wait 0.2" };
-    static readonly string[] Left = { "axis 0 -1 UIHorizontal", "wait 0.05", "axis 0 0 UIHorizontal", "wait 0.2" };
-
-    static string Selected()
-    {
-        GameObject selected = EventSystem.current.currentSelectedGameObject;
-        return selected == null ? null : selected.name;
-    }
-
-    static string Shown(string path) { return Play.Get<TextController>(path).String; }
-
     static void ToStageSelect() { Play.Do("press 0 Jump", "wait 2", "press 0 UISubmit", "wait 1"); }
 
     [Fact]

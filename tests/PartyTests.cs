@@ -5,10 +5,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Play;
 
 public class PartyTests
 {
-    static readonly string[] Down = { "axis 0 -1 UIVertical", "wait 0.05", "axis 0 0 UIVertical", "wait 0.2" };
 
     /// <summary>From the title through the party option into the lobby.</summary>
     static PartySetup ToParty()
@@ -23,7 +23,6 @@ public class PartyTests
         return Play.Get<PartySetup>("Game Manager");
     }
 
-    static string Selected() { return EventSystem.current.currentSelectedGameObject.name; }
 
     [Fact]
     public void ThreeJoinInDistinctColoursAndDropPlayersRemovesThem()

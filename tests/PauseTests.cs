@@ -8,6 +8,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class PauseTests
 {
@@ -20,13 +21,6 @@ public class PauseTests
         .Concat(Down).Concat(Left).Concat(Down).Concat(Right).Append("press 0 UICancel").Append("wait 1").ToArray();
     static readonly string[] Goal = { "place Ball -70 0", "touch Ball \"Goal Left/Backboard\"" };
 
-    static string Selected()
-    {
-        GameObject selected = EventSystem.current.currentSelectedGameObject;
-        return selected == null ? null : selected.name;
-    }
-
-    static string Shown(string path) { return Play.Get<TextController>(path).String; }
 
     static bool Active(string path) { return Play.Find(path).activeInHierarchy; }
 

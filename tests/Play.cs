@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -33,6 +34,20 @@ public static class Play
     {
         foreach (string line in lines) Program.Run(line);
     }
+
+    /// <summary>A player's stick pushed down, or left, for one UI step.</summary>
+    public static readonly string[] Down = { "axis 0 -1 UIVertical", "wait 0.05", "axis 0 0 UIVertical", "wait 0.2" };
+    public static readonly string[] Left = { "axis 0 -1 UIHorizontal", "wait 0.05", "axis 0 0 UIHorizontal", "wait 0.2" };
+
+    /// <summary>The name of the selected UI object, or null.</summary>
+    public static string Selected()
+    {
+        GameObject selected = EventSystem.current.currentSelectedGameObject;
+        return selected == null ? null : selected.name;
+    }
+
+    /// <summary>The text a TextController shows.</summary>
+    public static string Shown(string path) { return Get<TextController>(path).String; }
 
     public static GameObject Find(string path) { return Program.Find(path); }
 

@@ -4,12 +4,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static Play;
 
 public class RuleVariationTests
 {
-    static readonly string[] Down = { "axis 0 -1 UIVertical", "wait 0.05", "axis 0 0 UIVertical", "wait 0.2" };
     static readonly string[] Right = { "axis 0 1 UIHorizontal", "wait 0.05", "axis 0 0 UIHorizontal", "wait 0.2" };
-    static readonly string[] Left = { "axis 0 -1 UIHorizontal", "wait 0.05", "axis 0 0 UIHorizontal", "wait 0.2" };
 
     /// <summary>From the title: the mode changer steps right to a preset, the rules screen (if any rules are given)
     /// steps each named option left or right; then the Standard stage, where two players join.</summary>

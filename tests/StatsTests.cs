@@ -2,10 +2,11 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class StatsTests
 {
-    static readonly string[] Down = GoalTests.Down, Left = GoalTests.Left, Right = { "press 0 UIHorizontal", "wait 0.3" };
+    static readonly string[] Right = { "press 0 UIHorizontal", "wait 0.3" };
 
     /// <summary>Whether the player's bubble (Short, Medium or Long) shows that text.</summary>
     static bool Says(PlayerController player, string bubble, string text)

@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class TutorialTests
 {
-    static readonly string[] Down = { "axis 0 -1 UIVertical", "wait 0.05", "axis 0 0 UIVertical", "wait 0.2" };
 
     /// <summary>From the title to the tutorial option, then join, stand on the floor and ready up.</summary>
     static Tutorial JoinAndReadyUp()
