@@ -54,7 +54,7 @@ public static class Program
                 ReInput.SetAxis(int.Parse(parts[0]), string.Join(" ", parts.Skip(2)), Number(parts[1]));
                 break;
             case "place":
-                GameObject placed = Find(string.Join(" ", parts.Take(parts.Length - 2)));
+                GameObject placed = Find(string.Join(" ", parts.Take(parts.Length - 2)).Trim('"'));
                 placed.transform.position = new Vector3(Number(parts[parts.Length - 2]), Number(parts[parts.Length - 1]), placed.transform.position.z);
                 break;
             case "touch":
@@ -62,6 +62,7 @@ public static class Program
                 Physics2D.Touch(Find(names[0]), Find(names[1]));
                 break;
             case "unplug": ReInput.Unplug(int.Parse(rest)); break;
+            case "plug": ReInput.ConnectJoystick(new Guid(parts[1]), "Joystick", int.Parse(parts[0])); break;
             case "show":
                 if (rest.Length == 0) Show(); else Show(Find(rest.Trim('"')));
                 break;
@@ -84,12 +85,20 @@ public static class Program
         return names;
     }
 
-    /// <summary>The scene object with that name or path (a/b), active or not.</summary>
+    /// <summary>The scene object with that name or path (a/b), active or not, or "player P": the player joined with controller P.</summary>
     public static GameObject Find(string path)
     {
-        GameObject found = GameObject.Find(path) ?? Engine.SceneObjects.FirstOrDefault(go => Path(go).EndsWith(path) && (Path(go) == path || Path(go).EndsWith("/" + path)));
+        string[] player = path.Split(' ');
+        GameObject found = player.Length == 2 && player[0] == "player" && int.TryParse(player[1], out int id)
+            ? Players().FirstOrDefault(p => p.Player != null && p.Player.id == id)?.gameObject
+            : GameObject.Find(path) ?? Engine.SceneObjects.FirstOrDefault(go => Path(go).EndsWith(path) && (Path(go) == path || Path(go).EndsWith("/" + path)));
         if (found == null) throw new ArgumentException("no object " + path);
         return found;
+    }
+
+    static IEnumerable<PlayerController> Players()
+    {
+        return Engine.SceneObjects.Select(g => g.GetComponent<PlayerController>()).Where(p => p != null);
     }
 
     static string Path(GameObject go)
@@ -112,6 +121,12 @@ public static class Program
                 if (text.enabled && !layers.Contains(text) && OnScreen(go) && !string.IsNullOrEmpty(text.text)) Console.WriteLine("  " + Path(go) + ": " + text.text.Replace("\n", " / "));
             foreach (AudioSource audio in go.GetComponents<AudioSource>())
                 if (audio.isPlaying && audio.clip != null) Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  playing {0} at {1:0.##} ({2})", audio.clip.name, audio.volume, Path(go)));
+        }
+        foreach (PlayerController p in Players())
+        {
+            int jersey = p.Player == null ? 0 : p.JerseyNumber;
+            Console.WriteLine("  player " + (p.Player == null ? "none" : p.Player.id.ToString()) + (jersey > 0 ? ", number " + jersey : "")
+                + ": position " + V(p.transform.position) + ", colour " + p.sprite.color);
         }
     }
 

@@ -428,6 +428,8 @@ public static partial class Scenes
         });
     }
 
+    const float NormalScale = 1.5f;
+
     /// <summary>The player: child 0 "Body" (the visual root Game scales in on join), a "Ground Check" below the feet,
     /// the kick ring ("Poof"), "Ready Up", "Player Number", the tether lines, trail and commentary bubbles.</summary>
     static GameObject PlayerPrefab()
@@ -437,9 +439,11 @@ public static partial class Scenes
             GameObject go = Obj("Player");
             go.tag = "Player";
             go.layer = PlayerLayer;
+            // A Normal player is drawn at 1.5 (SetSize: Small 1.2, Large 1.9); offsets and radius are given in world units.
+            go.transform.localScale = Vector3.one * NormalScale;
             // At mass 1 the ground run impulse (130 a step) would pass the 115 speed cap and be undone every step.
             go.Add<Rigidbody2D>(b => b.mass = 10f);
-            go.Add<CircleCollider2D>(c => c.radius = 2.5f);
+            go.Add<CircleCollider2D>(c => c.radius = 2.5f / NormalScale);
             go.Add<AudioSource>();
             Transform t = go.transform;
             PlayerController p = go.Add<PlayerController>();
@@ -448,17 +452,17 @@ public static partial class Scenes
             p.sprite = Obj("Sprite", body).Add<SpriteRenderer>(s => s.sprite = Art("Player"));
             p.outlineSprite = Obj("Outline", body).Add<SpriteRenderer>(s => s.sprite = Art("Player Outline"));
             // Within checkRadius (2) of the floor top when standing at a spawn point (y -31.25).
-            p.groundCheck = Obj("Ground Check", t, 0f, -3f).transform;
+            p.groundCheck = Obj("Ground Check", t, 0f, -3f / NormalScale).transform;
             p.whatIsGround = 1 << GroundLayer;
             p.whatIsPlayer = 1 << PlayerLayer;
-            p.energyBar = Obj("Energy Bar", t, 0f, -4f);
+            p.energyBar = Obj("Energy Bar", t, 0f, -4f / NormalScale);
             p.energyBar.Add<SpriteRenderer>(s => { s.sprite = Art("Energy Bar"); s.color = new Color(1f, 1f, 1f, 0f); });
             GameObject poof = Obj("Poof", t);
             poof.Add<SpriteRenderer>(s => s.sprite = Art("Poof"));
             GameObject inside = Obj("Inside Circle", poof.transform);
             inside.Add<SpriteRenderer>(s => { s.sprite = Art("Poof Inside"); s.color = new Color(1f, 1f, 1f, 0.25f); });
             p.poof = poof.Add<Poof>(f => { f.insideCircle = inside; f.originalScale = Vector2.one; });
-            GameObject readyUp = Obj("Ready Up", t, 0f, 5f);
+            GameObject readyUp = Obj("Ready Up", t, 0f, 5f / NormalScale);
             Image button = Picture("Button Y", readyUp.transform), buttonBack = Picture("Button Y Background", readyUp.transform);
             button.sprite = Art("Button Y");
             GameObject ready = Ui("Ready", readyUp.transform);
@@ -479,7 +483,7 @@ public static partial class Scenes
             p.sparkEffect = EffectPrefab("Kick Spark", 1f);
             p.clashEffect = EffectPrefab("Clash Spark", 1f);
             p.grindingEffect = EffectPrefab("Grinding");
-            p.commentary = Obj("Commentary", t, 0f, 7f);
+            p.commentary = Obj("Commentary", t, 0f, 7f / NormalScale);
             GameObject Bubble(string name)
             {
                 GameObject b = Ui(name, p.commentary.transform);

@@ -1,6 +1,5 @@
 // The debug menu (issue 21): a long press of Debug opens it and stops time, "add player" adds a player without a
 // controller, a short press closes it; the Joy-Con demo toggle.
-using System;
 using System.Linq;
 using Rewired;
 using Rewired.Integration.UnityUI;
@@ -75,9 +74,8 @@ public class DebugTests
         Assert.False(demo.interactable);
         Play.Do(Down(2));
         Assert.Equal("Clear Debug Log", Selected());
-        Joystick left = ReInput.ConnectJoystick(new Guid("3eb01142-da0e-4a86-8ae8-a15c2b1f2a04"), "Joy-Con (L)", 4);
-        Joystick right = ReInput.ConnectJoystick(new Guid("605dc720-1b38-473d-a459-67d5857aa6ea"), "Joy-Con (R)", 5);
-        Play.Do("wait 0.1");
+        Play.Do("plug 4 3eb01142-da0e-4a86-8ae8-a15c2b1f2a04", "plug 5 605dc720-1b38-473d-a459-67d5857aa6ea", "wait 0.1");
+        Joystick left = ReInput.controllers.Joysticks[^2], right = ReInput.controllers.Joysticks[^1];
         Play.Do(Down(2));
         Assert.Equal("Joy-Con Demo", Selected());
         Assert.True(demo.interactable);

@@ -129,6 +129,7 @@ public class RuleVariationTests
         Assert.All(game.Balls(), b => Assert.Equal(new Vector3(1.5f, 1.5f, 1.5f), b.transform.localScale));
         Assert.All(game.Balls(), b => Assert.Equal("Ball Magnet", b.sprite.sprite.name));
         Assert.All(game.Players(), p => Assert.Equal(1.2f, p.transform.localScale.x));
+        Assert.All(game.Players(), p => Assert.True(p.transform.localScale.x < game.playerPrefab.transform.localScale.x));
         Assert.False(Play.Find("Center Wall/Normal").activeSelf);
         Assert.True(Play.Get<BoxCollider2D>("Center Wall/Confined").enabled);
         Assert.Equal(1f, Play.Get<SpriteRenderer>("Center Wall/Confined").color.a);
