@@ -212,7 +212,7 @@ public static partial class Scenes
     {
         string leave = tutorial ? "MAIN MENU" : "STAGE SELECT";
         GameObject go = Ui("Pause Canvas");
-        go.Add<Canvas>(c => c.sortingOrder = 10);
+        go.Add<Canvas>();
         PauseMenu pause = go.Add<PauseMenu>();
         Transform t = go.transform;
         pause.background = Picture("Background", t).gameObject;

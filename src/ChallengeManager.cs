@@ -578,9 +578,17 @@ public class ChallengeManager : MonoBehaviour, IGameplay, IHasGoal {
         return false;
     }
 
-    public bool GoalActive() { return GoalOn(); }
-    public void BreakShield(GameObject ball, Game.Side side) { BreakShield(); }
-    public void ShieldRegenerate() { }
+    public bool GoalActive() {
+        return GoalOn();
+    }
+
+    public void BreakShield(GameObject ball, Game.Side side) {
+        BreakShield();
+    }
+
+    public void ShieldRegenerate() {
+
+    }
 
     public bool StateIsComplete() {
         return gameState == GameState.Complete;

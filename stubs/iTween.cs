@@ -140,7 +140,7 @@ public class iTween : MonoBehaviour
         if (type == "color")
         {
             List<Component> list = new List<Component>();
-            foreach (Component c in args["includechildren"] is bool b && !b ? GetComponents<Component>() : GetComponentsInChildren<Component>(true))
+            foreach (Component c in GetComponentsInChildren<Component>(true))
                 if (c is SpriteRenderer || c is Graphic) list.Add(c);
             paints = list.ToArray();
             starts = new Color[paints.Length];
@@ -175,7 +175,6 @@ public class iTween : MonoBehaviour
                 if (prop == 2) to = from + new Vector3(Mathf.DeltaAngle(from.x, to.x), Mathf.DeltaAngle(from.y, to.y), Mathf.DeltaAngle(from.z, to.z));
             }
         }
-        Send("onstart", args["onstartparams"]);
     }
 
     bool Same(Hashtable other)
@@ -238,11 +237,7 @@ public class iTween : MonoBehaviour
 
     object Value(float e)
     {
-        object a = args["from"], b = args["to"];
-        if (a is Color c) return Color.LerpUnclamped(c, (Color)b, e);
-        if (a is Vector3 v) return Vector3.LerpUnclamped(v, (Vector3)b, e);
-        if (a is Vector2 w) return Vector2.LerpUnclamped(w, (Vector2)b, e);
-        return Mathf.LerpUnclamped((float)a, (float)b, e);
+        return Color.LerpUnclamped((Color)args["from"], (Color)args["to"], e);
     }
 
     void Send(string callback, object arg)

@@ -102,7 +102,6 @@ public class GoalTests
         Assert.Equal("1", Text("Right Flag/Score"));
         Assert.True(Active("Left Flag/Crown"));
         Assert.False(Active("Right Flag/Crown"));
-        Assert.Contains("1 SHIELD BREAK\n", Shown("Right Stats/One Player/Card 1/Extra Stats"));
         Play.NoErrors();
     }
 

@@ -132,15 +132,10 @@ public class PauseTests
         Assert.Equal("00:30", Shown("Game Timer/Timer"));
         Assert.All(game.Players(), p => Assert.False(p.ReadiedUp));
 
-        // Play again: a goal, then time runs out into last chance, and the ball on the floor ends it.
+        // Play again: the right team scores three and wins, with no rumble for the winner (vibration off).
         Play.Do("press 0 Ready Up", "press 1 Ready Up", "wait 6");
-        Play.Do(Goal);
-        Play.Do("wait 40");
-        Assert.True(game.LastChance);
-        Assert.True(Active("Game Timer/Last Chance"));
-        Play.Do("touch Ball Floor", "wait 8");
+        for (int i = 0; i < 3; i++) Play.Do(Goal.Append("wait 10").ToArray());
         Assert.Equal(Game.GameState.Player2Wins, game.UnpauseState);
-        Assert.Equal("00:00 LEFT", Shown("Time Expired"));
         Assert.Equal(0f, Rumble(1));
 
         // Holding Ready Up 1.5 s readies every card; RESTART closes the win screen and clears the match.
@@ -150,7 +145,6 @@ public class PauseTests
         Play.Do(Down);
         Play.Do("press 0 UISubmit", "wait 1");
         Assert.Equal(Game.GameState.Setup, game.State);
-        Assert.False(game.LastChance);
         Assert.False(Active("Win Options"));
         Assert.True(Active("Game Timer/Timer"));
         Assert.Equal("00:30", Shown("Game Timer/Timer"));

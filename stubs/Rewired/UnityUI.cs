@@ -20,13 +20,6 @@ namespace Rewired.Integration.UnityUI
             set { playerIds = value != null ? (int[])value.Clone() : new int[0]; }
         }
 
-        public override void ActivateModule()
-        {
-            EventSystem es = eventSystem;
-            if (es != null && es.currentSelectedGameObject == null && es.firstSelectedGameObject != null)
-                es.SetSelectedGameObject(es.firstSelectedGameObject);
-        }
-
         public override void Process()
         {
             EventSystem es = eventSystem;

@@ -43,7 +43,6 @@ namespace UnityEngine.EventSystems
         static readonly List<EventSystem> systems = new List<EventSystem>();
         [NonSerialized] GameObject selected;
         [NonSerialized] bool selecting;
-        public GameObject firstSelectedGameObject;
 
         static EventSystem() { Engine.Resetting += systems.Clear; }
 
@@ -78,7 +77,6 @@ namespace UnityEngine.EventSystems
 
         void OnEnable() { systems.Add(this); }
         void OnDisable() { systems.Remove(this); }
-        void Start() { if (firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject); }
         void Update()
         {
             if (current != this) return;

@@ -68,7 +68,6 @@ namespace UnityEngine
     {
         public Camera worldCamera;
         public RenderMode renderMode;
-        public int sortingOrder;
     }
 
     public class CanvasGroup : Behaviour
