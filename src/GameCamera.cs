@@ -167,13 +167,13 @@ public class GameCamera : MonoBehaviour
                 {
                     continue;
                 }
-                // mostLeftPlayer and mostRightPlayer are kept between frames and only replaced by
-                // someone further out, so a stored extreme can stay stale.
-                if (mostLeftPlayer == null || mostLeftPlayer.transform.position.x > player.transform.position.x)
+                // mostLeftPlayer and mostRightPlayer are kept between frames and replaced by someone
+                // further out, or by any active player once the stored one is inactive.
+                if (mostLeftPlayer == null || !mostLeftPlayer.activeSelf || mostLeftPlayer.transform.position.x > player.transform.position.x)
                 {
                     mostLeftPlayer = player.gameObject;
                 }
-                if (mostRightPlayer == null || mostRightPlayer.transform.position.x < player.transform.position.x)
+                if (mostRightPlayer == null || !mostRightPlayer.activeSelf || mostRightPlayer.transform.position.x < player.transform.position.x)
                 {
                     mostRightPlayer = player.gameObject;
                 }
