@@ -1458,6 +1458,7 @@ public class PlayerController : MonoBehaviour
     }
 
     strength = strength * speedMod;
+    float kickStrength = strength;
 
     if (balls != null)
     {
@@ -1483,9 +1484,7 @@ public class PlayerController : MonoBehaviour
               countered = true;
               kickClip = counterKick;
             }
-            // strength is multiplied inside the loop, so with several balls in range each later
-            // ball compounds the earlier multipliers.
-            strength = strength * (superKickMultiplier + modifier);
+            strength = kickStrength * (superKickMultiplier + modifier);
           }
 
           successfulKick = true;
