@@ -1770,7 +1770,7 @@ public class PlayerController : MonoBehaviour
       {
         if (child.GetComponent<ParticleSystem>() != null)
         {
-          Destroy(child);
+          Destroy(child.gameObject);
         }
       }
     }
