@@ -236,6 +236,7 @@ public class PlayerController : MonoBehaviour
   private float newSlowfallRingVisibility;
 
   private GameObject activeCommentary;
+  private int commentaryCount;
 
   private Ability kick;
   private Ability tether;
@@ -1299,6 +1300,7 @@ public class PlayerController : MonoBehaviour
   /// </summary>
   private IEnumerator DrawCommentaryHack(string text, GameObject commentaryObject)
   {
+    int commentaryNumber = ++commentaryCount;
     commentaryShort.SetActive(false);
     commentaryMedium.SetActive(false);
     commentaryLong.SetActive(false);
@@ -1311,8 +1313,13 @@ public class PlayerController : MonoBehaviour
     float animationDuration = commentaryDefaultDuration;
     iTween.ScaleTo(commentary, iTween.Hash("scale", commentaryOriginalScale, "time", animationDuration, "easetype", iTween.EaseType.easeOutQuint));
     yield return new WaitForSeconds(2f);
-    iTween.ScaleTo(commentary, iTween.Hash("scale", Vector3.zero, "time", 0.3f, "easetype", iTween.EaseType.easeInBack));
-    Invoke("EndCommentary", 0.3f);
+    // Only the latest commentary shrinks and hides the bubble, so an earlier one can't cut a
+    // newer one short.
+    if (commentaryNumber == commentaryCount)
+    {
+      iTween.ScaleTo(commentary, iTween.Hash("scale", Vector3.zero, "time", 0.3f, "easetype", iTween.EaseType.easeInBack));
+      Invoke("EndCommentary", 0.3f);
+    }
   }
 
   private void EndCommentary()
