@@ -242,7 +242,7 @@ public class BallController : MonoBehaviour
         }
 
         trailRenderer.startColor = Color.Lerp(trailRenderer.startColor, LerpToColor, delta);
-        trailRenderer.endColor = Color.Lerp(trailRenderer.startColor, LerpToColor, delta);
+        trailRenderer.endColor = Color.Lerp(trailRenderer.endColor, LerpToColor, delta);
 
         Vector2 direction = body.velocity.normalized;
 
