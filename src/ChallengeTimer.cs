@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class ChallengeTimer : MonoBehaviour {
     public float time;
     private Vector2 originalPosition;
-    private Vector2 originalScale;
+    private Vector3 originalScale;
     private bool inProgress = false;
     // Start is called before the first frame update
     void Start() {
