@@ -25,7 +25,7 @@ public class TimeScale : MonoBehaviour {
         // frames to reach 1; a scale of zero stays paused.
         if (slowDownTimer < 0 && Time.timeScale < normalScale && Time.timeScale > 0) {
             Time.timeScale = Time.timeScale * slowmoRecovery;
-            Time.fixedDeltaTime = Time.timeScale * normalTimescale;
+            Time.fixedDeltaTime = Time.timeScale * 0.02f;
         }
 
         // Overshoot from the growth is clamped back to normal.
