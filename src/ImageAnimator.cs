@@ -56,7 +56,7 @@ public class ImageAnimator : MonoBehaviour {
                         // PingPong turns at the last frame and steps back at once, so the end
                         // frame is not shown twice in a row.
                         forward = false;
-                        currentFrame--;
+                        currentFrame = Mathf.Max(currentFrame - 1, 0);
                     }
                 }
             } else {
@@ -69,7 +69,7 @@ public class ImageAnimator : MonoBehaviour {
                         currentFrame = 0;
                     } else if (animationType == AnimationType.PingPong) {
                         forward = true;
-                        currentFrame++;
+                        currentFrame = Mathf.Min(currentFrame + 1, frames.Count - 1);
                     }
                 }
             }
