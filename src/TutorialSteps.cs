@@ -482,6 +482,7 @@ public class TutorialSteps : MonoBehaviour
 		startingStep.gameObject.SetActive(true);
 		ClearConditionProgress();
 		// A NextStep still pending from the step met before the restart is dropped.
+		CancelInvoke("NextStep");
 		ignoreNextStep = true;
 	}
 

@@ -62,9 +62,12 @@ public class TutorialTests
         JoinAndReadyUp();
         Play.Do("axis 0 1 Move Horizontal", "wait 2.1", "axis 0 0 Move Horizontal");
         PauseAndRestart();
-        Play.Do("press 0 Join", "wait 1.5");
+        Play.Do("press 0 Join", "wait 0.2");
         Assert.Equal("1/10", Count());
         Assert.Equal("READY UP", Play.Get<Text>("Step Name").text);
+        // Readying up while the step from before the restart is still pending moves on one step only.
+        Play.Do("press 0 Ready Up", "wait 2");
+        Assert.Equal("2/10", Count());
         Play.NoErrors();
     }
 }
