@@ -40,8 +40,8 @@ public class ReadyUp : MonoBehaviour {
 	}
 
 	public void Ready() {
-		// From Hidden it grows straight to full size; otherwise it shrinks to half, swaps graphics
-		// in ReturnReady, then springs back.
+		// From Hidden it shows the ready graphic and grows straight to full size; otherwise it
+		// shrinks to half, swaps graphics in ReturnReady, then springs back.
 		if (state != ReadyUpState.Ready && state != ReadyUpState.Animating) {
 			Hashtable h = iTween.Hash (
 				"scale", scaleOriginal * 0.5f,
@@ -49,6 +49,7 @@ public class ReadyUp : MonoBehaviour {
 				"easetype", iTween.EaseType.easeOutQuad, 
 				"oncomplete", "ReturnReady");
 			if (state == ReadyUpState.Hidden) {
+				ready.SetActive (true);
 				h = iTween.Hash (
 					"scale", (Vector3)scaleOriginal,
 					"time", 0.2f, 
@@ -82,6 +83,8 @@ public class ReadyUp : MonoBehaviour {
 				"easetype", iTween.EaseType.easeOutQuad, 
 				"oncomplete", "ReturnNotReady");
 			if (state == ReadyUpState.Hidden) {
+				buttonYImage.enabled = true;
+				buttonYBackground.enabled = true;
 				h = iTween.Hash (
 					"scale", (Vector3)scaleOriginal,
 					"time", 0.1f, 
