@@ -43,6 +43,8 @@ public class ReadyUp : MonoBehaviour {
 		// From Hidden it shows the ready graphic and grows straight to full size; otherwise it
 		// shrinks to half, swaps graphics in ReturnReady, then springs back.
 		if (state != ReadyUpState.Ready && state != ReadyUpState.Animating) {
+			iTween.Stop (gameObject, "move");
+			transform.localPosition = positionOriginal;
 			Hashtable h = iTween.Hash (
 				"scale", scaleOriginal * 0.5f,
 				"time", 0.1f, 
@@ -122,11 +124,13 @@ public class ReadyUp : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hide is immediate and does not stop a running tween, whose ReturnDone can later overwrite
-	/// the Hidden state.
+	/// Hide is immediate and stops any running tween, so no pending ReturnDone can overwrite the
+	/// Hidden state, and the indicator is back in its place.
 	/// </summary>
 	public void Hide() {
 		if (state != ReadyUpState.Hidden) {
+			iTween.Stop (gameObject);
+			transform.localPosition = positionOriginal;
 			buttonYImage.enabled = false;
 			buttonYBackground.enabled = false;
 			ready.SetActive (false);
