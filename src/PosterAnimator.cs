@@ -84,6 +84,7 @@ public class PosterAnimator : MonoBehaviour
 			// approaches 1 without reaching it.
 			poster.GetComponent<RectTransform>().localScale = Vector2.Lerp(poster.GetComponent<RectTransform>().localScale, Vector2.one, showLerp);
 		}
+		posters.GetComponent<CanvasGroup>().alpha = Mathf.Lerp(posters.GetComponent<CanvasGroup>().alpha, 1, showLerp);
 	}
 
 	private void Invisible()
@@ -92,7 +93,7 @@ public class PosterAnimator : MonoBehaviour
 		{
 			poster.GetComponent<RectTransform>().localScale = Vector2.Lerp(poster.GetComponent<RectTransform>().localScale, new Vector2(0, 0.5f), hideLerp);
 		}
-		// The group alpha is only lowered here; Visible never raises it again.
+		// The group alpha is lowered here; Visible raises it again.
 		posters.GetComponent<CanvasGroup>().alpha = Mathf.Lerp(posters.GetComponent<CanvasGroup>().alpha, 0, hideLerp);
 	}
 
