@@ -421,6 +421,8 @@ public class Tutorial : MonoBehaviour, IGameplay, IHasGoal {
             ball.gameObject.SetActive(true);
             flag.Clear();
             gameState = GameState.Setup;
+            CancelInvoke("StartGame");
+            starting = false;
 
             tutorialSteps.Restart();
             cameraManager.Restart();
