@@ -509,6 +509,8 @@ public class Tutorial : MonoBehaviour, IGameplay, IHasGoal {
     }
 
     public void DropAllPlayers() {
+        CancelInvoke("StartGame");
+        starting = false;
         SharedLogic.DropAllPlayers(players, gameObject);
     }
 

@@ -9,7 +9,7 @@ public class TutorialTests
 {
 
     /// <summary>From the title to the tutorial option, then join, stand on the floor and ready up.</summary>
-    static Tutorial JoinAndReadyUp()
+    static Tutorial JoinAndReadyUp(string wait = "wait 2")
     {
         Play.Start();
         Play.Do("press 0 UISubmit", "wait 2");
@@ -17,7 +17,7 @@ public class TutorialTests
         Play.Do("press 0 UISubmit", "wait 2");
         Assert.Equal("Tutorial", SceneManager.GetActiveScene().name);
         Assert.Equal("1/10", Count());
-        Play.Do("press 0 Join", "wait 1", "place Player(Clone) -25 -31.25", "wait 0.2", "press 0 Ready Up", "wait 2");
+        Play.Do("press 0 Join", "wait 1", "place Player(Clone) -25 -31.25", "wait 0.2", "press 0 Ready Up", wait);
         return Play.Get<Tutorial>("Game Manager");
     }
 
@@ -68,6 +68,18 @@ public class TutorialTests
         // Readying up while the step from before the restart is still pending moves on one step only.
         Play.Do("press 0 Ready Up", "wait 2");
         Assert.Equal("2/10", Count());
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void PlayersDroppedJustBeforeTheStartLeaveTheTutorialOpenToJoin()
+    {
+        Tutorial tutorial = JoinAndReadyUp("wait 0.7");
+        Play.Do("press 0 Start", "wait 0.4");
+        Play.Do(Down); Play.Do(Down);
+        Play.Do("press 0 UISubmit", "wait 2", "press 0 Join", "wait 0.2", "press 0 Join", "wait 0.5");
+        Assert.True(tutorial.StateIsSetup());
+        Assert.Single(tutorial.Players());
         Play.NoErrors();
     }
 }
