@@ -108,12 +108,12 @@ public class PlayerStatsDisplay : MonoBehaviour
             notReady.transform.localScale = Vector3.Lerp(notReady.transform.localScale, notReadyShakeScale, Time.unscaledDeltaTime * notReadyShakeInterval);
             
             // Change which direction we are lerping to when we are close enough.
-            if (Vector3.Distance(notReady.transform.localScale, (Vector3.one * 1.2f)) < 0.1f)
+            if (notReadyShakeScale != Vector3.one && Vector3.Distance(notReady.transform.localScale, (Vector3.one * 1.2f)) < 0.1f)
             {
                 notReadyShakeScale = Vector3.one;
                 notReadyShakeInterval++;
             }
-            else if (Vector3.Distance(notReady.transform.localScale, Vector3.one) < 0.1f)
+            else if (notReadyShakeScale == Vector3.one && Vector3.Distance(notReady.transform.localScale, Vector3.one) < 0.1f)
             {
                 notReadyShakeScale = Vector3.one * 1.2f;
                 notReadyShakeInterval++;
