@@ -37,8 +37,8 @@ public class EndGameplayAnimation : MonoBehaviour
 	{
 		above.enabled = true;
 		below.enabled = true;
-		above.transform.localPosition = Extensions.Rotate2D(new Vector3(abovePosition.x + 800, abovePosition.y), rotation);
-		below.transform.localPosition = Extensions.Rotate2D(new Vector3(belowPosition.x - 800, belowPosition.y), rotation);
+		above.transform.localPosition = abovePosition + Extensions.Rotate2D(new Vector3(800, 0), rotation);
+		below.transform.localPosition = belowPosition + Extensions.Rotate2D(new Vector3(-800, 0), rotation);
 
 		float factor = .75f;
 		Color shadow = new Color(textColor.r * factor, textColor.g * factor, textColor.b * factor, 1f);

@@ -33,8 +33,9 @@ public class GameAnimation : MonoBehaviour
 			iTween.EaseType.linear
 		));
 
-		// Hidden after one second; a Play within that second schedules another hide without
-		// cancelling the first.
+		// Hidden one second after the last Play: a hide still pending from an earlier Play is
+		// cancelled.
+		CancelInvoke("SetInactive");
 		Invoke("SetInactive", 1);
 	}
 

@@ -37,6 +37,7 @@ public class NextStepAnimation : MonoBehaviour {
         // stops the label from hiding.
         iTween.PunchScale(gameObject, iTween.Hash("amount", Vector3.one * 0.4f,
                                               "time", 2.25f,
+                                              "ignoretimescale", true,
                                               "oncomplete", "Complete"));
     }
 
