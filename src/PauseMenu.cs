@@ -459,6 +459,9 @@ public class PauseMenu : MonoBehaviour {
 
     void DisableOptions()
     {
+        // A menu opened again within the 0.25 s keeps its panels.
+        if (state != PauseMenuState.Closed)
+            return;
         menuOptions.SetActive(false);
         winOptions.SetActive(false);
         controlsOptions.SetActive(false);

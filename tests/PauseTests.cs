@@ -60,6 +60,11 @@ public class PauseTests
         Assert.Equal(Game.GameState.InProgress, game.State);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Active("Menu Options"));
+        // Paused again while the panels still slide out: the menu stays open.
+        Play.Do("press 0 Start", "wait 0.5", "press 0 Start", "wait 0.2", "press 0 Start", "wait 0.5");
+        Assert.True(Active("Menu Options"));
+        Assert.Equal("Resume Option", Selected());
+        Play.Do("press 0 Start", "wait 0.5");
 
         // The right team scores three and wins; the win screen opens 2 s after the banner.
         for (int i = 0; i < 3; i++) Play.Do(Goal.Append("wait 10").ToArray());
