@@ -61,14 +61,13 @@ public class PlayerSelect : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Every frame, shows one paddle per connected joystick in order; more than four joysticks
-		// would index past the list.
+		// Every frame, shows one paddle per connected joystick in order, up to the four paddles.
 		foreach(Paddle p in _paddles)
 		{
 			p.gameObject.GetComponent<Image>().enabled = false;
 		}
 
-		for(int i=0; i<NumberOfControllers; i++)
+		for(int i=0; i<NumberOfControllers && i<_paddles.Count; i++)
 		{
 			Paddle p = _paddles[i];
 			p.gameObject.GetComponent<Image>().enabled = true;

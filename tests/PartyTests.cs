@@ -53,6 +53,9 @@ public class PartyTests
         Play.Do("press 0 Join", "press 1 Join", "press 2 Join", "press 3 Join", "press 4 Join", "wait 1");
         Assert.Equal(4, party.Players().Count);
         Assert.Equal(4, party.Players().Select(p => p.PlayerColor()).Distinct().Count());
+        // A fifth pad plugged in: the four paddles stay lit.
+        Play.Do("plug 4 00000000-0000-0000-0000-000000000001", "wait 0.1");
+        Assert.True(Play.Get<UnityEngine.UI.Image>("Paddle 4").enabled);
 
         // RESUME while the menu still slides in is refused, and the players stay paused with it.
         Play.Do("press 0 Start", "wait 0.05", "press 0 UISubmit", "wait 0.5");
