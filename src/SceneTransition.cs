@@ -127,6 +127,12 @@ public class SceneTransition : Persistent<SceneTransition>
 	{
 		if (delayTimer <= 0)
 		{
+			// A scene without a fade object switches at once.
+			if (transitionFade == null)
+			{
+				SceneManager.LoadScene(nextScene);
+				return;
+			}
 			transitionFade.color = Color.Lerp(transitionFade.color,  Color.black, beforeLerp);
 			// The lerp never reaches full alpha, so 0.99 ends the fade and forces solid black.
 			if (transitionFade.GetComponent<Image>().color.a >= 0.99)
@@ -166,8 +172,8 @@ public class SceneTransition : Persistent<SceneTransition>
 		if (state == SceneTransitionState.BeforeTransition)
 		{
 			state = SceneTransitionState.AfterTransition;
-			// Relies on the new scene having a "Transition Fade" object.
-			transitionFade.color = Color.black; //snap to solid
+			if (transitionFade != null)
+				transitionFade.color = Color.black; //snap to solid
 		}
 		else if (transitionFade != null && state == SceneTransitionState.Idle)
 		{
