@@ -86,9 +86,9 @@ public class OptionsManager : Persistent<OptionsManager> {
             {
                 colorBlind = OptionToBoolean(colorBlindOption.GetItem());
             }
-            // Compares against the monitor's current mode, not the window size. In a window the
-            // two can differ, so SetResolution may be called again each frame.
-            if (Screen.currentResolution.width != resolution[0] || Screen.currentResolution.height != resolution[1])
+            // Compares against the window size, which SetResolution sets; in a window the monitor's
+            // current mode differs from it.
+            if (Screen.width != resolution[0] || Screen.height != resolution[1])
             {
                 Screen.SetResolution(resolution[0], resolution[1], fullscreen);
             }
