@@ -40,6 +40,7 @@ public class PauseMenuAnimation : MonoBehaviour
     }
 
     private AnimationState state;
+    private bool animatingIn;
     public bool Animating { get { return state == AnimationState.Animating; } }
 
     void Awake()
@@ -62,6 +63,7 @@ public class PauseMenuAnimation : MonoBehaviour
     public void AnimateIn()
     {
         state = AnimationState.Animating;
+        animatingIn = true;
         // Animating is cleared by the "AnimationFinished" oncomplete on each tween; with no panels
         // at all nothing clears it.
         StartCoroutine(AnimatePauseScreenIn());
@@ -70,10 +72,11 @@ public class PauseMenuAnimation : MonoBehaviour
     public void AnimateOut()
     {
         state = AnimationState.Animating;
+        animatingIn = false;
         StartCoroutine(AnimatePauseScreenOut());
         // Realtime fallback that sets Idle after timeOut (0.25s), even if the left tweens (0.15s)
-        // have already done so.
-        StartCoroutine(SharedLogic.InvokeRealtimeCoroutine(AnimationFinished, timeOut));
+        // have already done so, but not once the screen is animating in again.
+        StartCoroutine(SharedLogic.InvokeRealtimeCoroutine(() => { if (!animatingIn) AnimationFinished(); }, timeOut));
     }
 
     private void AnimationFinished()
