@@ -23,6 +23,7 @@ public class DebugSettings : Persistent<DebugSettings>
 	private bool debug;
 	private GameObject previouslySelectedObject;
 	private float previousTimeScale;
+	private int[] previousPlayerIds;
 	private string currentSceneName;
 
 	public bool Debugging
@@ -83,7 +84,8 @@ public class DebugSettings : Persistent<DebugSettings>
 							List<int> playerIds = new List<int>() { player.id };
 							RewiredStandaloneInputModule inputModule = EventSystem.current.GetComponent<RewiredStandaloneInputModule>();
 							inputModule.ActivateModule();
-							// Only the player who opened the menu can navigate it.
+							// Only the player who opened the menu can navigate it, until it closes.
+							previousPlayerIds = inputModule.RewiredPlayerIds;
 							inputModule.RewiredPlayerIds = playerIds.ToArray();
 						}
 					}
@@ -97,6 +99,7 @@ public class DebugSettings : Persistent<DebugSettings>
 						Time.timeScale = previousTimeScale;
 
 						EventSystem.current.SetSelectedGameObject(previouslySelectedObject);
+						EventSystem.current.GetComponent<RewiredStandaloneInputModule>().RewiredPlayerIds = previousPlayerIds;
 					}
 				}
 			}
