@@ -123,12 +123,15 @@ public class OptionController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Always steps the value down one, whatever the removed item's position.
+	/// Steps the value down one when the removed item is at or before the selected one, so an
+	/// item after it leaves the selection as it was.
 	/// </summary>
 	public void RemoveItem(string item){
 		if (items.Contains(item)){
+			int index = items.IndexOf(item);
 			items.Remove(item);
-			slider.value -= 1;
+			if (index <= slider.value)
+				slider.value -= 1;
 		}
 	}
 	
