@@ -187,7 +187,7 @@ public class GameCamera : MonoBehaviour
             Vector2 playersPosition = Vector2.Lerp(leftPlayerPosition, rightPlayerPosition, 0.5f);
             Vector2 allObjectsPosition = playersPosition;
 
-            if (hasGoal != null)
+            if (hasGoal != null && balls.Count > 0)
             {
                 foreach (BallController ball in balls)
                 {
@@ -214,7 +214,6 @@ public class GameCamera : MonoBehaviour
                 {
                     ballYs += ball.transform.position.y;
                 }
-                // Divides by balls.Count, so an empty list gives NaN.
                 float averageBallY = ballYs / balls.Count;
                 // Halving the average ball height keeps vertical tracking weaker than horizontal.
                 allObjectsPosition = Vector2.Lerp(new Vector2(playersPosition.x, averageBallY / 2), ballsPosition, 0.5f);
