@@ -1306,6 +1306,7 @@ public class PlayerController : MonoBehaviour
     commentaryLong.SetActive(false);
     yield return new WaitForSeconds(0.25f);
 
+    CancelInvoke("EndCommentary");
     activeCommentary = commentaryObject;
     activeCommentary.SetActive(true);
     activeCommentary.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text = text;
