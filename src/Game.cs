@@ -390,6 +390,7 @@ public class Game : MonoBehaviour, IGameplay, IHasGoal {
 		menu.AvailablePlayerIds.Push(playerController.JerseyNumber);
 		menu.Players.Remove(playerController.Player);
 		Destroy(playerGameObject);
+		starting = false;
 	}
 
 	public bool GoalActive() {
@@ -1034,6 +1035,9 @@ public class Game : MonoBehaviour, IGameplay, IHasGoal {
 	}
 
 	public void DropAllPlayers() {
+		// A start pending from before the drop is cancelled; starting stays set while the dropped
+		// players fade, so none is scheduled for them, and DestroyPlayer clears it.
+		CancelInvoke("StartGame");
 		SharedLogic.DropAllPlayers(players, gameObject);
 	}
 

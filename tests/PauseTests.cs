@@ -197,4 +197,19 @@ public class PauseTests
         Assert.Equal("Standard", Selected());
         Play.NoErrors();
     }
+
+    [Fact]
+    public void PlayersDroppedWhileTheStartIsPendingLeaveTheMatchOpenToJoin()
+    {
+        Play.Start();
+        Play.Do("press 0 Jump", "wait 2");
+        Game game = Match(new string[0], ready: false);
+        Play.Do("press 0 Ready Up", "press 1 Ready Up", "wait 0.1", "press 0 Start", "wait 0.5");
+        Play.Do(Down);
+        Play.Do(Down);
+        Play.Do("press 0 UISubmit", "wait 3", "press 0 Join", "wait 0.2", "press 0 Join", "wait 0.5");
+        Assert.Equal(Game.GameState.Setup, game.State);
+        Assert.Single(game.Players());
+        Play.NoErrors();
+    }
 }
