@@ -151,9 +151,7 @@ public class DebugSettings : Persistent<DebugSettings>
 		if (scene.name == "Main Menu")
 		{
 			// Every "Main Menu" scene must contain a "Version" object with a Text, or this throws.
-			GameObject versionGameObject = GameObject.Find("Version");
-
-			(versionGameObject.GetComponent<Text>()).text = version;
+			GameObject.Find("Version").GetComponent<Text>().text = version;
 		}
 	}
 
@@ -164,9 +162,6 @@ public class DebugSettings : Persistent<DebugSettings>
 
 	public void AddPlayer()
 	{
-		GameObject gameManager = GameObject.Find("Game Manager");
-		gameManager
-			.GetComponent<Game>()
-			.AddDummyPlayer();
+		GameObject.Find("Game Manager").GetComponent<Game>().AddDummyPlayer();
 	}
 }
