@@ -148,8 +148,7 @@ public class MusicPlayer : Persistent<MusicPlayer> {
                         // During setup the loop of the upcoming set plays, without advancing the
                         // index.
                         if (game.StateIsSetup()) {
-                            List<AudioClip> tracks = inGameTracks[inGameTrackNumber][1];
-                            AssignTracks(tracks, true, true);
+                            AssignTracks(inGameTracks[inGameTrackNumber][1], true, true);
                             setupTrackPlayed = true;
                         }
                     }
@@ -275,10 +274,9 @@ public class MusicPlayer : Persistent<MusicPlayer> {
                 }
 
                 //setup track because we may have switched in a different point in time
-                List<AudioClip> tracks = inGameTracks[inGameTrackNumber][1];
                 // Starts on the looping layer with only track 0 audible, a neutral setup bed
                 // wherever the match is picked up.
-                AssignTracks(tracks, true, true);
+                AssignTracks(inGameTracks[inGameTrackNumber][1], true, true);
                 setupTrackPlayed = true;
                 MuteAllTracksExceptOne(0);
 
