@@ -221,8 +221,8 @@ public class ChallengeManager : MonoBehaviour, IGameplay, IHasGoal {
     private void GetInput() {
         //Get Pause input
         pressingPause = false;
-        foreach (Player rPlayer in ReInput.players.Players) {
-            if (rPlayer.GetButtonDown("Start")) {
+        foreach (Player input in ReInput.players.Players) {
+            if (input.GetButtonDown("Start")) {
                 pressingPause = true;
             }
         }
