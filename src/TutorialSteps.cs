@@ -465,9 +465,9 @@ public class TutorialSteps : MonoBehaviour
 	{
 		// Hides only the direct children of tutorialObject; each step's object is expected to be
 		// one of them.
-		foreach (Transform tutorial in tutorialObject.transform)
+		foreach (Transform child in tutorialObject.transform)
 		{
-			tutorial.gameObject.SetActive(false);
+			child.gameObject.SetActive(false);
 		}
 	}
 
