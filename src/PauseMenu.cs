@@ -159,11 +159,11 @@ public class PauseMenu : MonoBehaviour {
         SwitchMenu(SharedOpenMenu);
     }
 
-    System.Collections.IEnumerator WaitToOpenMenu(UnityAction ua)
+    System.Collections.IEnumerator WaitToOpenMenu(UnityAction openMenu)
     {
        // Uses realtime because the time scale is paused while menus are open.
        yield return new WaitForSecondsRealtime(0.25f); // wait for "opening" animation to finish
-       ua.Invoke();
+       openMenu.Invoke();
     }
 
     void SharedOpenMenu()
@@ -232,10 +232,10 @@ public class PauseMenu : MonoBehaviour {
     /// <summary>
     /// Animates the current panel out and builds the next one after the out animation finishes.
     /// </summary>
-    void SwitchMenu(UnityAction ua)
+    void SwitchMenu(UnityAction openMenu)
     {
         GetComponent<PauseMenuAnimation>().AnimateOut();
-        StartCoroutine(WaitToOpenMenu(ua));
+        StartCoroutine(WaitToOpenMenu(openMenu));
     }
 
     void OpenControlsMenu()
