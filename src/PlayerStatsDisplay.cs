@@ -154,18 +154,18 @@ public class PlayerStatsDisplay : MonoBehaviour
                                                                     playerStats.Saves,               playerStats.Saves               != 1 ? "S" : string.Empty));
         // Optional lines are included only for mechanics the player or match uses; shared lines
         // come after.
-        string f = string.Empty;
-        if (playerStats.ShowNormalKick()) f += string.Format("{0} KICK{1}\n", playerStats.Kicks, MakePlural(playerStats.Kicks, "S"));
+        string optionalStats = string.Empty;
+        if (playerStats.ShowNormalKick()) optionalStats += string.Format("{0} KICK{1}\n", playerStats.Kicks, MakePlural(playerStats.Kicks, "S"));
         if (playerStats.ShowSuperKick())
         {
-            f += string.Format("{0} SUPER KICK{1}\n", playerStats.SuperKicks, MakePlural(playerStats.SuperKicks, "S"));
-            f += string.Format("{0} COUNTER{1}\n",    playerStats.Counters,   MakePlural(playerStats.Counters,   "S"));
+            optionalStats += string.Format("{0} SUPER KICK{1}\n", playerStats.SuperKicks, MakePlural(playerStats.SuperKicks, "S"));
+            optionalStats += string.Format("{0} COUNTER{1}\n",    playerStats.Counters,   MakePlural(playerStats.Counters,   "S"));
         }
-        if (playerStats.ShowNormalTether()) f += string.Format("{0} TETHER TIME\n", TimeToString(playerStats.TetherTime));
-        if (playerStats.ShowSuperTether())  f += string.Format("{0} SUPER TETHER{1}\n", playerStats.SuperTethers, MakePlural(playerStats.SuperTethers, "S"));
-        if (game.ShieldEnabled) f += string.Format("{0} SHIELD BREAK{1}\n", playerStats.ShieldBreaks, MakePlural(playerStats.ShieldBreaks, "S"));
+        if (playerStats.ShowNormalTether()) optionalStats += string.Format("{0} TETHER TIME\n", TimeToString(playerStats.TetherTime));
+        if (playerStats.ShowSuperTether())  optionalStats += string.Format("{0} SUPER TETHER{1}\n", playerStats.SuperTethers, MakePlural(playerStats.SuperTethers, "S"));
+        if (game.ShieldEnabled) optionalStats += string.Format("{0} SHIELD BREAK{1}\n", playerStats.ShieldBreaks, MakePlural(playerStats.ShieldBreaks, "S"));
         extraStats.SetText(string.Format("{0}{1} SANDWICH{2}\n{3} BALL CLASH{4}\n{5} AIR TIME\n{6} WALL TIME\n",
-                                                                    f,                           
+                                                                    optionalStats,                           
                                                                     playerStats.Sandwiches,      MakePlural(playerStats.Sandwiches,      "ES"),
                                                                     playerStats.BallClashes,     MakePlural(playerStats.BallClashes,     "ES"),
                                                                     TimeToString(playerStats.AirTime),      TimeToString(playerStats.WallTime)));
