@@ -55,7 +55,7 @@ public class PlayerStatsDisplay : MonoBehaviour
     /// </summary>
     void Update()
     {
-        float left = 0, down = 0; // Used on certain pause menu screens.
+        float horizontal = 0, vertical = 0; // Used on certain pause menu screens.
         float scaleFactor = 1f;
         float maxTilt = 6f;
         float speed = 10f;
@@ -68,11 +68,11 @@ public class PlayerStatsDisplay : MonoBehaviour
             if (player != null && !isReady)
             {
                 // Horizontal and vertical movement
-                left = player.GetAxis("UIHorizontal");
-                down = player.GetAxis("UIVertical");
+                horizontal = player.GetAxis("UIHorizontal");
+                vertical = player.GetAxis("UIVertical");
 
                 // Extra vertical movements.
-                if (player.GetButtonDown("Jump")) down = 4f;
+                if (player.GetButtonDown("Jump")) vertical = 4f;
 
                 // Selection
                 if (player.GetButtonDown("Kick") || player.GetButtonDown("Tether")) scaleFactor = 1.35f;
@@ -94,7 +94,7 @@ public class PlayerStatsDisplay : MonoBehaviour
         }
         
         // Positioning
-        Vector3 newPosition = Vector3.Lerp(rectTransform.localPosition, new Vector3(originalPosition.x + maxTilt * left, originalPosition.y + maxTilt * down), speed * Time.unscaledDeltaTime);
+        Vector3 newPosition = Vector3.Lerp(rectTransform.localPosition, new Vector3(originalPosition.x + maxTilt * horizontal, originalPosition.y + maxTilt * vertical), speed * Time.unscaledDeltaTime);
         rectTransform.localPosition = newPosition;
 
         // Scaling
