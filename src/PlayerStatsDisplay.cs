@@ -188,7 +188,6 @@ public class PlayerStatsDisplay : MonoBehaviour
     /// </summary>
     public static string TimeToString(float time)
     {
-        string str = string.Format("{0:0}:{1:00}", (int)time / 60, (int)time % 60);
-        return str;
+        return string.Format("{0:0}:{1:00}", (int)time / 60, (int)time % 60);
     }
 }
