@@ -17,9 +17,9 @@ public class StatsDisplay : MonoBehaviour
     /// </summary>
     public void UpdateStats()
     {
-        List<PlayerController> temp = GameObject.Find("Game Manager").GetComponent<IGameplay>().Players();
+        List<PlayerController> allPlayers = GameObject.Find("Game Manager").GetComponent<IGameplay>().Players();
         List<PlayerController> players = new List<PlayerController>();
-        foreach (PlayerController player in temp)
+        foreach (PlayerController player in allPlayers)
         {
             Game.Side? playerSide = player.Team();
             // Players without a team are never counted.
