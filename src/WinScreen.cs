@@ -167,8 +167,8 @@ public class WinScreen : MonoBehaviour {
         rightTeamMenuScore.text = rightTeamScore.ToString();
 
         // Without a time limit the suffix is dropped and only the formatted game time is shown.
-        string leftText = game.NoTimeLimit ? string.Empty : " LEFT";
-        timeExpired.GetComponent<TextController>().SetText(GameTimer.TimeToString(game.GameTime, false) + leftText);
+        string timeLeftSuffix = game.NoTimeLimit ? string.Empty : " LEFT";
+        timeExpired.GetComponent<TextController>().SetText(GameTimer.TimeToString(game.GameTime, false) + timeLeftSuffix);
 
         //put them off screen for use
         leftFlag.transform.localPosition = new Vector3(-1000, 0);
