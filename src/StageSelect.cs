@@ -38,18 +38,18 @@ public class StageSelect : MonoBehaviour
         if (leftOriginalPositions == null)
         {
             leftOriginalPositions = new List<SharedLogic.ObjectOriginalPosition>();
-            foreach (GameObject gameObject in leftObjects)
+            foreach (GameObject leftObject in leftObjects)
             {
-                leftOriginalPositions.Add(new SharedLogic.ObjectOriginalPosition(gameObject.gameObject, gameObject.transform.localPosition));
+                leftOriginalPositions.Add(new SharedLogic.ObjectOriginalPosition(leftObject.gameObject, leftObject.transform.localPosition));
             }
         }
 
         if (rightOriginalPositions == null)
         {
             rightOriginalPositions = new List<SharedLogic.ObjectOriginalPosition>();
-            foreach (GameObject gameObject in rightObjects)
+            foreach (GameObject rightObject in rightObjects)
             {
-                rightOriginalPositions.Add(new SharedLogic.ObjectOriginalPosition(gameObject.gameObject, gameObject.transform.localPosition));
+                rightOriginalPositions.Add(new SharedLogic.ObjectOriginalPosition(rightObject.gameObject, rightObject.transform.localPosition));
             }
         }
     }
@@ -80,11 +80,11 @@ public class StageSelect : MonoBehaviour
     {
         // An existing stage means this is a change rather than the first load, so the pop-in is
         // skipped.
-        bool addingPrefix = true;
+        bool firstLoad = true;
         if (currentStage != null)
         {
             Object.Destroy(currentStage);
-            addingPrefix = false;
+            firstLoad = false;
         }
         currentStage = Object.Instantiate(stageSprite, GameObject.Find("Stage Preview").transform);
         currentStage.transform.localPosition = stagePreviewLocalPosition;
@@ -100,7 +100,7 @@ public class StageSelect : MonoBehaviour
             currentStage.transform.GetChild(0).GetComponent<Image>().color = leftColor;
             currentStage.transform.GetChild(1).GetComponent<Image>().color = rightColor;
         }
-        if (addingPrefix)
+        if (firstLoad)
         {
             currentStage.transform.localScale = new Vector2(originalScale.x, 0f);
             iTween.ScaleTo(currentStage, iTween.Hash("scale", originalScale, "time", 0.5f, "easetype", iTween.EaseType.easeOutBack));
