@@ -172,35 +172,35 @@ public class OptionsManager : Persistent<OptionsManager> {
     /// </summary>
     List<string> GetResolutionList(bool fullscreen = true)
     {
-        var r = new List<string>();
-        var refreshRates = new List<Resolution>();
+        var options = new List<string>();
+        var modes = new List<Resolution>();
         for (int i = 0; i < Screen.resolutions.Length; i++)
         {
-            var refreshRate = Screen.resolutions[i];
-            string str = ResolutionToOption(refreshRate.width, refreshRate.height);
-            if (!r.Contains(str))
+            var mode = Screen.resolutions[i];
+            string option = ResolutionToOption(mode.width, mode.height);
+            if (!options.Contains(option))
             {
-                r.Add(str);
-                refreshRates.Add(refreshRate);
+                options.Add(option);
+                modes.Add(mode);
             }
             else
             {
-                int res = r.IndexOf(str);
-                if (refreshRate.refreshRate > refreshRates[res].refreshRate)
+                int index = options.IndexOf(option);
+                if (mode.refreshRate > modes[index].refreshRate)
                 {
-                    // The string is unchanged; only the matching refreshRates entry is replaced.
-                    r[res] = str;
-                    refreshRates[res] = refreshRate;
+                    // The string is unchanged; only the matching modes entry is replaced.
+                    options[index] = option;
+                    modes[index] = mode;
                 }
             }
         }
         // Windowed mode drops the last, largest size, since a window that big cannot fit beside
         // the desktop chrome. A single size is kept so the list is never empty.
-        if (r.Count > 1 && !fullscreen)
+        if (options.Count > 1 && !fullscreen)
         {
-            r.RemoveAt(r.Count - 1);
+            options.RemoveAt(options.Count - 1);
         }
-        return r;
+        return options;
     }
 
     bool OptionToBoolean(string itemOption)
@@ -235,8 +235,7 @@ public class OptionsManager : Persistent<OptionsManager> {
 
     string ResolutionToOption(int width, int height)
     {
-        string resolution = string.Format("{0}x{1}", width, height);
-        return resolution;
+        return string.Format("{0}x{1}", width, height);
     }
 
     public float GetMusicVolume()
