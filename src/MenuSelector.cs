@@ -28,7 +28,7 @@ public class MenuSelector : MonoBehaviour, IDeselectHandler {
 		slider = GetComponent<Slider> ();
 		// Child 1 must hold the row's Text.
 		originalColor = transform.GetChild (1).GetComponent<Text> ().color;
-		UnselectedSize = UnselectedSize = Vector2.one;
+		UnselectedSize = Vector2.one;
 		rectTransform = GetComponent <RectTransform> ();
 	}
 

@@ -22,7 +22,7 @@ public class OptionSelector : MonoBehaviour, IDeselectHandler {
 		slider = GetComponent<Slider> ();
 		// The label's first child must hold its Text.
 		originalColor = label.transform.GetChild (0).GetComponent<Text> ().color;
-		UnselectedSize = UnselectedSize = Vector2.one;
+		UnselectedSize = Vector2.one;
 	}
 
 	public bool Selected {
