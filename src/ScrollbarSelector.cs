@@ -51,14 +51,14 @@ public class ScrollbarSelector : MonoBehaviour
 
     public void OnSelect(BaseEventData data)
     {
-        AxisEventData d = data as AxisEventData;
+        AxisEventData axisData = data as AxisEventData;
     }
 
     public void OnDeselect(BaseEventData data)
     {
-        AxisEventData d = data as AxisEventData;
+        AxisEventData axisData = data as AxisEventData;
         // Only navigation by axis input, such as a controller or keys, switches the menu; other
         // kinds of deselection do not.
-        if (d is object) { menuManager.Switch(); }
+        if (axisData is object) { menuManager.Switch(); }
     }
 }
