@@ -82,8 +82,8 @@ public class OptionController : MonoBehaviour {
 	public void SetItem(string item) {
 		slider = GetComponent<Slider> ();
 		if (slider != null) {
-			int index = items.FindIndex((i) => { 
-				return i.Equals(item, System.StringComparison.InvariantCultureIgnoreCase); 
+			int index = items.FindIndex((entry) => { 
+				return entry.Equals(item, System.StringComparison.InvariantCultureIgnoreCase); 
 			});
 			slider.value = index;
 		}
