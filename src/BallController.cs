@@ -360,23 +360,23 @@ public class BallController : MonoBehaviour
                 }
 
                 float closestDistance = float.MaxValue;
-                GameObject closestX = null;
+                GameObject closestEnemy = null;
                 
                 if (team != null && team.Count > 0)
                 {
-                    foreach (GameObject x in team)
+                    foreach (GameObject enemy in team)
                     {
-                        float d = Vector2.Distance(transform.position, x.transform.position);
+                        float d = Vector2.Distance(transform.position, enemy.transform.position);
                         if (d < closestDistance)
                         {
                             closestDistance = d;
-                            closestX = x;
+                            closestEnemy = enemy;
                         }
                     }
 
-                    if (closestX != null)
+                    if (closestEnemy != null)
                     {
-                        Vector3 directionOfEnemy = closestX.transform.position - transform.position;
+                        Vector3 directionOfEnemy = closestEnemy.transform.position - transform.position;
                         this.body.AddForce(directionOfEnemy.normalized * 400);
 
 
