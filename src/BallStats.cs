@@ -39,7 +39,7 @@ public class BallStats : MonoBehaviour
         
         // Make a ray about it.
         RaycastHit2D rayHit = Physics2D.Raycast(transform.position, direction, rayDistance, whatIsNotBall);
-        RaycastHit2D rayHit2 = new RaycastHit2D();
+        RaycastHit2D reflectedRayHit = new RaycastHit2D();
         
         Color rayColor = Color.white;
 
@@ -54,8 +54,8 @@ public class BallStats : MonoBehaviour
             {
                 // Make a reflected ray
                 Vector3 hitPoint = rayHit.point + rayHit.normal * 0.01f;
-                rayHit2 = Physics2D.Raycast(hitPoint, Vector3.Reflect(direction, rayHit.normal), rayDistance - rayHit.distance, whatIsNotBall);
-                if (rayHit2.collider != null && rayHit2.collider.tag == "Backboard")
+                reflectedRayHit = Physics2D.Raycast(hitPoint, Vector3.Reflect(direction, rayHit.normal), rayDistance - rayHit.distance, whatIsNotBall);
+                if (reflectedRayHit.collider != null && reflectedRayHit.collider.tag == "Backboard")
                 {
                     hitGoal = true;
                 }
@@ -104,9 +104,9 @@ public class BallStats : MonoBehaviour
             distance = rayHit.distance;
 
             float length = hitGoal ? 0f : rayDistance - rayHit.distance;
-            if (rayHit2.collider != null)
+            if (reflectedRayHit.collider != null)
             {
-                length = rayHit2.distance;
+                length = reflectedRayHit.distance;
             }
 
             Debug.DrawRay(rayHit.point + rayHit.normal * 0.01f, Vector3.Reflect(direction, rayHit.normal) * length, rayColor);
