@@ -458,16 +458,15 @@ public class PlayerController : MonoBehaviour
 
     if (balls != null)
     {
-      float closestDistanceSquared = 0f;
+      float closestDistance = 0f;
       foreach (var ball in balls)
       {
         var delta = (transform.position - ball.transform.position);
         // The first ball always seeds the minimum because zero marks "none yet"; a ball sitting
-        // exactly on the player leaves it at zero, so the next ball replaces it. Despite the
-        // variable name, plain magnitudes are compared, not squared ones.
-        if (closestDistanceSquared == 0 || delta.magnitude < closestDistanceSquared)
+        // exactly on the player leaves it at zero, so the next ball replaces it.
+        if (closestDistance == 0 || delta.magnitude < closestDistance)
         {
-          closestDistanceSquared = delta.magnitude;
+          closestDistance = delta.magnitude;
           closestBall = ball;
         }
       }
