@@ -327,16 +327,16 @@ public class PlayerController : MonoBehaviour
       int playerId = -1;
       if (Persistent<Menu>.instance.AvailablePlayerIds.Count == 0)
       {
-        List<Rewired.Player> playerIds = new List<Rewired.Player>();
+        List<Rewired.Player> playersInGame = new List<Rewired.Player>();
         foreach (var p in gameplay.Players())
         {
-          playerIds.Add(p.Player);
+          playersInGame.Add(p.Player);
         }
         bool playerIdSet = false;
         Rewired.Player player = null;
         foreach (var pair in Persistent<Menu>.instance.Players)
         {
-          if (!playerIdSet && !playerIds.Contains(pair.Key))
+          if (!playerIdSet && !playersInGame.Contains(pair.Key))
           {
             player = pair.Key;
             playerId = pair.Value;
