@@ -1127,12 +1127,12 @@ public class PlayerController : MonoBehaviour
       slowfallTimer = 0.1f;
     }
 
-    var ringsRenderers = GetComponentsInChildren<SlowfallRing>();
-    foreach (var ringRendered in ringsRenderers)
+    var slowfallRings = GetComponentsInChildren<SlowfallRing>();
+    foreach (var slowfallRing in slowfallRings)
     {
-      var originalRingColor = ringRendered.GetComponent<SpriteRenderer>().color;
+      var originalRingColor = slowfallRing.GetComponent<SpriteRenderer>().color;
       var ringColor = new Color(lerpToColor.r, lerpToColor.g, lerpToColor.b, newSlowfallRingVisibility);
-      ringRendered.GetComponent<SpriteRenderer>().color = ringColor;
+      slowfallRing.GetComponent<SpriteRenderer>().color = ringColor;
     }
 
     if (activeCommentary != null && activeCommentary.activeSelf)
