@@ -1221,8 +1221,7 @@ public class PlayerController : MonoBehaviour
 
   public Color TeamColor()
   {
-    Color originalColor = team == null ? lerpToColor : team.MainColor(gameObject);
-    return originalColor;
+    return team == null ? lerpToColor : team.MainColor(gameObject);
   }
 
   public Game.Side? Team()
@@ -1310,8 +1309,7 @@ public class PlayerController : MonoBehaviour
     activeCommentary.SetActive(true);
     activeCommentary.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text = text;
     commentary.transform.localScale = commentaryOriginalScale * 0.25f;
-    float animationDuration = commentaryDefaultDuration;
-    iTween.ScaleTo(commentary, iTween.Hash("scale", commentaryOriginalScale, "time", animationDuration, "easetype", iTween.EaseType.easeOutQuint));
+    iTween.ScaleTo(commentary, iTween.Hash("scale", commentaryOriginalScale, "time", commentaryDefaultDuration, "easetype", iTween.EaseType.easeOutQuint));
     yield return new WaitForSeconds(2f);
     // Only the latest commentary shrinks and hides the bubble, so an earlier one can't cut a
     // newer one short.
