@@ -327,16 +327,16 @@ public class PlayerController : MonoBehaviour
       int playerId = -1;
       if (Persistent<Menu>.instance.AvailablePlayerIds.Count == 0)
       {
-        List<Rewired.Player> playerIds = new List<Rewired.Player>();
+        List<Rewired.Player> playersInGame = new List<Rewired.Player>();
         foreach (var p in gameplay.Players())
         {
-          playerIds.Add(p.Player);
+          playersInGame.Add(p.Player);
         }
         bool playerIdSet = false;
         Rewired.Player player = null;
         foreach (var pair in Persistent<Menu>.instance.Players)
         {
-          if (!playerIdSet && !playerIds.Contains(pair.Key))
+          if (!playerIdSet && !playersInGame.Contains(pair.Key))
           {
             player = pair.Key;
             playerId = pair.Value;
@@ -458,16 +458,15 @@ public class PlayerController : MonoBehaviour
 
     if (balls != null)
     {
-      float closestDistanceSquared = 0f;
+      float closestDistance = 0f;
       foreach (var ball in balls)
       {
         var delta = (transform.position - ball.transform.position);
         // The first ball always seeds the minimum because zero marks "none yet"; a ball sitting
-        // exactly on the player leaves it at zero, so the next ball replaces it. Despite the
-        // variable name, plain magnitudes are compared, not squared ones.
-        if (closestDistanceSquared == 0 || delta.magnitude < closestDistanceSquared)
+        // exactly on the player leaves it at zero, so the next ball replaces it.
+        if (closestDistance == 0 || delta.magnitude < closestDistance)
         {
-          closestDistanceSquared = delta.magnitude;
+          closestDistance = delta.magnitude;
           closestBall = ball;
         }
       }
@@ -1128,12 +1127,12 @@ public class PlayerController : MonoBehaviour
       slowfallTimer = 0.1f;
     }
 
-    var ringsRenderers = GetComponentsInChildren<SlowfallRing>();
-    foreach (var ringRendered in ringsRenderers)
+    var slowfallRings = GetComponentsInChildren<SlowfallRing>();
+    foreach (var slowfallRing in slowfallRings)
     {
-      var originalRingColor = ringRendered.GetComponent<SpriteRenderer>().color;
+      var originalRingColor = slowfallRing.GetComponent<SpriteRenderer>().color;
       var ringColor = new Color(lerpToColor.r, lerpToColor.g, lerpToColor.b, newSlowfallRingVisibility);
-      ringRendered.GetComponent<SpriteRenderer>().color = ringColor;
+      slowfallRing.GetComponent<SpriteRenderer>().color = ringColor;
     }
 
     if (activeCommentary != null && activeCommentary.activeSelf)
@@ -1222,8 +1221,7 @@ public class PlayerController : MonoBehaviour
 
   public Color TeamColor()
   {
-    Color originalColor = team == null ? lerpToColor : team.MainColor(gameObject);
-    return originalColor;
+    return team == null ? lerpToColor : team.MainColor(gameObject);
   }
 
   public Game.Side? Team()
@@ -1311,8 +1309,7 @@ public class PlayerController : MonoBehaviour
     activeCommentary.SetActive(true);
     activeCommentary.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text = text;
     commentary.transform.localScale = commentaryOriginalScale * 0.25f;
-    float animationDuration = commentaryDefaultDuration;
-    iTween.ScaleTo(commentary, iTween.Hash("scale", commentaryOriginalScale, "time", animationDuration, "easetype", iTween.EaseType.easeOutQuint));
+    iTween.ScaleTo(commentary, iTween.Hash("scale", commentaryOriginalScale, "time", commentaryDefaultDuration, "easetype", iTween.EaseType.easeOutQuint));
     yield return new WaitForSeconds(2f);
     // Only the latest commentary shrinks and hides the bubble, so an earlier one can't cut a
     // newer one short.
