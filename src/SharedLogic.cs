@@ -173,13 +173,13 @@ public static class SharedLogic
                 // The UI input module is narrowed to the one Rewired player who paused, so only
                 // that player drives the pause menu. While paused the owner is kept, and
                 // samePlayerPressingPause tells whether the press came from that owner.
-                RewiredStandaloneInputModule market = EventSystem.current.GetComponent<RewiredStandaloneInputModule>();
+                RewiredStandaloneInputModule inputModule = EventSystem.current.GetComponent<RewiredStandaloneInputModule>();
                 pressingPause = true;
                 // Assumes the module already lists at least one player id.
-                samePlayerPressingPause = market.RewiredPlayerIds[0] == reInputPlayer.id;
+                samePlayerPressingPause = inputModule.RewiredPlayerIds[0] == reInputPlayer.id;
                 if (!isPaused)
                 {
-                    market.RewiredPlayerIds = new int[] { reInputPlayer.id };
+                    inputModule.RewiredPlayerIds = new int[] { reInputPlayer.id };
                 }
             }
         }
