@@ -34,19 +34,19 @@ public static class SharedLogic
     /// starts from a known place. Each then slides by the given offset over 0.35 s; z is dropped to
     /// 0.
     /// </summary>
-    public static void AnimateLeftAndRightOut(List<ObjectOriginalPosition> left, List<ObjectOriginalPosition> right, Vector3 newPositionLeft, Vector3 newPositionRight)
+    public static void AnimateLeftAndRightOut(List<ObjectOriginalPosition> left, List<ObjectOriginalPosition> right, Vector3 offsetLeft, Vector3 offsetRight)
     {
         float time = 0.35f;
         foreach (ObjectOriginalPosition objectLeft in left)
         {
             objectLeft.GameObject.transform.localPosition = objectLeft.OriginalPosition;
-            iTween.MoveTo(objectLeft.GameObject, iTween.Hash("position", new Vector3(objectLeft.GameObject.transform.localPosition.x + newPositionLeft.x, objectLeft.GameObject.transform.localPosition.y + newPositionLeft.y), "time", time, "islocal", true, "easetype", iTween.EaseType.easeInQuint));
+            iTween.MoveTo(objectLeft.GameObject, iTween.Hash("position", new Vector3(objectLeft.GameObject.transform.localPosition.x + offsetLeft.x, objectLeft.GameObject.transform.localPosition.y + offsetLeft.y), "time", time, "islocal", true, "easetype", iTween.EaseType.easeInQuint));
         }
 
         foreach (ObjectOriginalPosition objectRight in right)
         {
             objectRight.GameObject.transform.localPosition = objectRight.OriginalPosition;
-            iTween.MoveTo(objectRight.GameObject, iTween.Hash("position", new Vector3(objectRight.GameObject.transform.localPosition.x + newPositionRight.x, objectRight.GameObject.transform.localPosition.y + newPositionRight.y), "time", time, "islocal", true, "easetype", iTween.EaseType.easeInQuint));
+            iTween.MoveTo(objectRight.GameObject, iTween.Hash("position", new Vector3(objectRight.GameObject.transform.localPosition.x + offsetRight.x, objectRight.GameObject.transform.localPosition.y + offsetRight.y), "time", time, "islocal", true, "easetype", iTween.EaseType.easeInQuint));
         }
     }
 
@@ -55,19 +55,19 @@ public static class SharedLogic
     /// delay, which matches the length of the out animation. Calling this when they are already
     /// displaced pushes them further out before the return.
     /// </summary>
-    public static void AnimateLeftAndRightIn(List<ObjectOriginalPosition> left, List<ObjectOriginalPosition> right, Vector3 newPositionLeft, Vector3 newPositionRight)
+    public static void AnimateLeftAndRightIn(List<ObjectOriginalPosition> left, List<ObjectOriginalPosition> right, Vector3 offsetLeft, Vector3 offsetRight)
     {
         float timing = 0.25f;
         float delay = 0.35f;
         foreach (ObjectOriginalPosition objectLeft in left)
         {
-            objectLeft.GameObject.transform.localPosition = new Vector3(objectLeft.GameObject.transform.localPosition.x + newPositionLeft.x, objectLeft.GameObject.transform.localPosition.y + newPositionLeft.y);
+            objectLeft.GameObject.transform.localPosition = new Vector3(objectLeft.GameObject.transform.localPosition.x + offsetLeft.x, objectLeft.GameObject.transform.localPosition.y + offsetLeft.y);
             iTween.MoveTo(objectLeft.GameObject, iTween.Hash("position", objectLeft.OriginalPosition, "time", timing, "delay", delay, "islocal", true, "easetype", iTween.EaseType.easeOutQuint));
         }
 
         foreach (ObjectOriginalPosition objectRight in right)
         {
-            objectRight.GameObject.transform.localPosition = new Vector3(objectRight.GameObject.transform.localPosition.x + newPositionRight.x, objectRight.GameObject.transform.localPosition.y + newPositionRight.y);
+            objectRight.GameObject.transform.localPosition = new Vector3(objectRight.GameObject.transform.localPosition.x + offsetRight.x, objectRight.GameObject.transform.localPosition.y + offsetRight.y);
             iTween.MoveTo(objectRight.GameObject, iTween.Hash("position", objectRight.OriginalPosition, "time", timing, "delay", delay, "islocal", true, "easetype", iTween.EaseType.easeOutQuint));
         }
     }
