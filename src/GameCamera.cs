@@ -227,31 +227,31 @@ public class GameCamera : MonoBehaviour
 
             if (players.Count > 1 || (balls != null && players.Count > 0 && balls.Count > 0))
             {
-                float aggrodistance = 100f;
+                float fullZoomOutDistance = 100f;
                 float distanceSpeed = 1;
-                GameObject yeetPoint = null;
-                GameObject yeetPoint2 = null;
-                yeetPoint = mostLeftPlayer;
+                GameObject leftmostObject = null;
+                GameObject rightmostObject = null;
+                leftmostObject = mostLeftPlayer;
                 if (mostLeftBall != null)
                 {
                     if (mostLeftBall.transform.position.x < mostLeftPlayer.transform.position.x)
                     {
-                        yeetPoint = mostLeftBall;
+                        leftmostObject = mostLeftBall;
                     }
                 }
-                yeetPoint2 = mostRightPlayer;
+                rightmostObject = mostRightPlayer;
                 if (mostRightBall != null)
                 {
                     if (mostRightBall.transform.position.x > mostRightPlayer.transform.position.x)
                     {
-                        yeetPoint2 = mostRightBall;
+                        rightmostObject = mostRightBall;
                     }
                 }
                     
                 // The span between the outermost player or ball, over 100 units and capped at 1.
                 // For example, a span of 50 gives 0.5, and the size becomes 0.65 + 0.35*0.5 =
                 // 0.825 of the starting size in a match.
-                float distance = Vector3.Distance(yeetPoint.transform.position, yeetPoint2.transform.position) / aggrodistance;
+                float distance = Vector3.Distance(leftmostObject.transform.position, rightmostObject.transform.position) / fullZoomOutDistance;
                 if (distance > 1)
                 {
                     distance = 1;
