@@ -25,9 +25,9 @@ public class Goal : MonoBehaviour {
     public Color Color { get; set; }
     
     void Start () {
-        var goalManager = GameObject.Find("Game Manager");
-        game = goalManager.GetComponent<Game>();
-        hasGoal = goalManager.GetComponent<IHasGoal>();
+        var gameManager = GameObject.Find("Game Manager");
+        game = gameManager.GetComponent<Game>();
+        hasGoal = gameManager.GetComponent<IHasGoal>();
         // The shield starts disabled; Update sets it from playWithShield from the first frame on.
         shield.disabled = true;
     }
