@@ -19,7 +19,7 @@ public class TimeScale : MonoBehaviour {
 
     void Update() {
         // The base physics step is 0.02 s at scale 1, shrunk by normalScale.
-        float normalTimescale = normalScale * 0.02f;
+        float normalFixedDeltaTime = normalScale * 0.02f;
 
         // Once the timer ends, each frame multiplies the scale by 1.05, e.g. 0.01 takes about 95
         // frames to reach 1; a scale of zero stays paused.
@@ -31,7 +31,7 @@ public class TimeScale : MonoBehaviour {
         // Overshoot from the growth is clamped back to normal.
         if (Time.timeScale >= normalScale) {
             Time.timeScale = normalScale;
-            Time.fixedDeltaTime = normalTimescale;
+            Time.fixedDeltaTime = normalFixedDeltaTime;
         }
 
         DecrementTimers();
