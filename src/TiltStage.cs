@@ -29,8 +29,8 @@ public class TiltStage : MonoBehaviour {
         }
         else if (game.StateIsInProgress() && tiltingToMiddle) {
             // Play starts rocking in a random direction.
-            bool leanLeftOrRight = Random.Range(0f, 1f) > 0.5f;
-            if (leanLeftOrRight)
+            bool leanRight = Random.Range(0f, 1f) > 0.5f;
+            if (leanRight)
                 TiltRight();
             else
                 TiltLeft();
