@@ -278,22 +278,22 @@ public class Game : MonoBehaviour, IGameplay, IHasGoal {
 	}
 
 	void SetLastChanceColor() {
-		Color c = Color.clear;
+		Color wallColor = Color.clear;
 		if(lastChance) {
-			c = Color.red;
+			wallColor = Color.red;
 			if(!inLastChance) {
 				inLastChance = true;
 			}
 		}
 
-		foreach(SpriteRenderer p in suddenDeathWalls) {
-			p.color = c;
+		foreach(SpriteRenderer wall in suddenDeathWalls) {
+			wall.color = wallColor;
 		}
 	}
 
 	void SetLastChanceColorToClear() {
-		foreach(SpriteRenderer p in suddenDeathWalls) {
-			p.color = Color.clear;
+		foreach(SpriteRenderer wall in suddenDeathWalls) {
+			wall.color = Color.clear;
 		}
 	}
 
