@@ -158,17 +158,17 @@ public class Team : MonoBehaviour {
     /// <summary>
     /// A colour is free unless it matches the other team's main colour.
     /// </summary>
-    void FindNextColor(List<Color> colors, Color oppositeMainColor, int currentIndex, out bool foundNextColor, out Color nextColor) {
+    void FindNextColor(List<Color> colors, Color oppositeMainColor, int colorIndex, out bool foundNextColor, out Color nextColor) {
         bool opponentColor = false;
         nextColor = new Color();
         foundNextColor = false;
 
-        if (colors[currentIndex].Equals(oppositeMainColor))
+        if (colors[colorIndex].Equals(oppositeMainColor))
             opponentColor = true;
 
         if (!opponentColor) {
             foundNextColor = true;
-            nextColor = colors[currentIndex];
+            nextColor = colors[colorIndex];
         }
     }
 
